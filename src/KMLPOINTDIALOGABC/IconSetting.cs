@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using System.IO;
+using System.Collections;
+
+
+namespace KMLPOINTDIALOGABC
+{
+    /// <summary>
+    /// Icon picker that fills the normal or highlight icon button, or a layer's icon button, on
+    /// every opener field that has been set.
+    /// </summary>
+    public class IconSetting : Form
+    {
+        /// <summary>
+        /// Holds one entry per image in imageList1, at the same index, so a list item's index also
+        /// finds its entry here.
+        /// </summary>
+        ArrayList iconUrls = new ArrayList();
+        public EXCEL转KML通用版本.Form2 forma;
+        public EXCEL转KML高级模式通用版本.Form1 forma1;
+        public EXCEL转KML高级模式通用版本.Form1 forma4;
+        public EXCEL转KML高级模式通用版本高尔夫.Form1 formaa1;
+        public KML处理专家.renravik forma2;
+        public KML处理专家.双表查找 forma5;
+        public 赣州移动综合资管数据检验工具单表模式.Form1 forma3;
+        public Map__text.layerSetting mylayer;
+
+        private IContainer components;
+        private ListView listView1;
+        private ColumnHeader columnHeader1;
+        private ImageList imageList1;
+        private Button button1;
+        private FolderBrowserDialog folderBrowserDialog1;
+        private TextBox textBox1;
+        private ColorDialog colorDialog1;
+        private TextBox textBox2;
+
+        public IconSetting()
+        {
+            InitializeComponent();
+            
+        }
+        /// <summary>
+        /// Sets only forma; the other opener fields are assigned directly.
+        /// </summary>
+        public void GetForm(EXCEL转KML通用版本.Form2 theform)
+        {
+            forma = theform;
+        }
+        /// <summary>
+        /// Subfolders are searched before the files of the folder itself, and this order fixes the
+        /// index order of imageList1 and iconUrls.
+        /// </summary>
+        private void FindFile(string FoldPath,string filter)
+        {
+            DirectoryInfo dfFoldPath = new DirectoryInfo(FoldPath);
+            foreach (DirectoryInfo myfolder in dfFoldPath.GetDirectories())
+            {
+                FindFile(myfolder.FullName,filter);
+            }
+            foreach (FileInfo files in dfFoldPath.GetFiles(filter))
+            {
+                // Image.FromFile keeps the file open while the image lives.
+                Image temp = Image.FromFile(files.FullName);
+                imageList1.Images.Add(temp);
+                // Only the parent folder name and the file name are kept, so sub\a.png gives an
+                // entry ending in sub/a.png.
+                string[] parts = files.FullName.Split('\\');
+                iconUrls.Add("http://maps.google.com/mapfiles/kml/" + parts[parts.Length - 2] + "/" + parts[parts.Length - 1]);                
+            }
+            
+        }
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            
+            // The icons folder sits beside the executable.
+            FindFile(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "图标"),"*.png");
+            listView1.SmallImageList = imageList1;
+            listView1.BeginUpdate();
+            // Item i shows image i, so list order equals load order.
+            for (int i = 0; i < imageList1.Images.Count; i++)
+            {
+                ListViewItem item = new ListViewItem();
+                item.ImageIndex = i;
+                listView1.Items.Add(item);
+            }
+            listView1.EndUpdate();
+        }
+
+        /// <summary>
+        /// Closing raises FormClosed, which re-enables the openers' icon buttons.
+        /// </summary>
+        private void button1_Click(object sender, EventArgs e)
+        {
+            if (textBox1.Text != null)
+            {
+                
+                this.Close();
+            }
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            colorDialog1.ShowDialog();
+        }
+
+        private void listView1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // FocusedItem's index picks the entry in iconUrls that was added together with its
+            // image.
+            string[] parts = iconUrls[listView1.Items.IndexOf(listView1.FocusedItem)].ToString().Split('/');
+            // The last two entry segments are turned back into a local path, which matches the
+            // file only when it lies one folder below 图标.
+            textBox1.Text = Application.StartupPath + "\\图标\\" + parts[parts.Length - 2] + "\\" + parts[parts.Length - 1];
+            textBox2.Text = textBox1.Text;
+            if (forma != null)
+            {
+
+                // Tab 0 sets the normal icon and tab 1 the highlight icon; any other tab sets
+                // nothing.
+                if (forma.tabControl1.SelectedIndex == 0)
+                {
+                    forma.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    // Tag carries the file path so the opener can tell which icon was chosen.
+                    forma.NormalIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+                if (forma.tabControl1.SelectedIndex == 1)
+                {
+                    forma.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    forma.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+               
+            }
+            if (forma2 != null)
+            {
+
+                if (forma2.tabControl1.SelectedIndex == 0)
+                {
+                    forma2.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    forma2.NormalIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+                if (forma2.tabControl1.SelectedIndex == 1)
+                {
+                    forma2.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    forma2.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+
+            }
+            if (forma3 != null)
+            {
+
+                if (forma3.tabControl1.SelectedIndex == 0)
+                {
+                    forma3.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    forma3.NormalIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+                if (forma3.tabControl1.SelectedIndex == 1)
+                {
+                    forma3.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    forma3.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+
+            }
+            // forma4 always gets the highlight icon, whatever tab is shown.
+            if (forma4 != null)
+            {
+                    forma4.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    forma4.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
+
+            }
+            // forma1 always gets the normal icon.
+            if(forma1!=null)
+            {
+                forma1.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                forma1.NormalIcon.BackgroundImage.Tag = textBox2.Text;
+                       
+            }
+            if (formaa1 != null)
+            {
+                if (formaa1.tabControl1.SelectedIndex == 0)
+                {
+                    formaa1.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    formaa1.NormalIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+                if (formaa1.tabControl1.SelectedIndex == 1)
+                {
+                    formaa1.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
+                    formaa1.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
+                }
+
+            }
+            // Every opener that is set gets updated, not just the first one found.
+            if (mylayer != null)
+            {
+                mylayer.b_icon.BackgroundImage = Image.FromFile(textBox1.Text);
+                mylayer.b_icon.BackgroundImage.Tag = textBox1.Text;
+
+            }
+
+        }
+
+        /// <summary>
+        /// Only forma through forma4 have their buttons re-enabled here.
+        /// </summary>
+        private void IconSetting_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (forma != null)
+            {
+                forma.NormalIcon.Enabled = true;
+                forma.HiglightIcon.Enabled = true;
+            }
+            if (forma1 != null)
+            {
+                forma1.NormalIcon.Enabled = true;
+                forma1.HiglightIcon.Enabled = true;
+
+            }
+            if (forma2 != null)
+            {
+                forma2.NormalIcon.Enabled = true;
+                forma2.HiglightIcon.Enabled = true;
+
+            }
+            if (forma3 != null)
+            {
+                forma3.NormalIcon.Enabled = true;
+                forma3.HiglightIcon.Enabled = true;
+
+            }
+            if (forma4 != null)
+            {
+                forma4.NormalIcon.Enabled = true;
+                forma4.HiglightIcon.Enabled = true;
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new Container();
+            this.listView1 = new ListView();
+            this.columnHeader1 = new ColumnHeader();
+            this.imageList1 = new ImageList(this.components);
+            this.button1 = new Button();
+            this.folderBrowserDialog1 = new FolderBrowserDialog();
+            this.textBox1 = new TextBox();
+            this.colorDialog1 = new ColorDialog();
+            this.textBox2 = new TextBox();
+            this.SuspendLayout();
+            // 
+            // listView1
+            // 
+            this.listView1.Columns.AddRange(new ColumnHeader[] { this.columnHeader1 });
+            this.listView1.LargeImageList = this.imageList1;
+            this.listView1.Location = new Point(12, 12);
+            this.listView1.Name = "listView1";
+            this.listView1.Size = new Size(421, 176);
+            this.listView1.TabIndex = 0;
+            this.listView1.TileSize = new Size(64, 64);
+            this.listView1.UseCompatibleStateImageBehavior = false;
+            this.listView1.View = View.List;
+            this.listView1.SelectedIndexChanged += new EventHandler(this.listView1_SelectedIndexChanged);
+            // 
+            // imageList1
+            // 
+            this.imageList1.ColorDepth = ColorDepth.Depth8Bit;
+            this.imageList1.ImageSize = new Size(32, 32);
+            this.imageList1.TransparentColor = Color.Transparent;
+            // 
+            // button1
+            // 
+            this.button1.Location = new Point(363, 286);
+            this.button1.Name = "button1";
+            this.button1.Size = new Size(55, 31);
+            this.button1.TabIndex = 1;
+            this.button1.Text = "确定";
+            this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new EventHandler(this.button1_Click);
+            // 
+            // textBox1
+            // 
+            this.textBox1.Location = new Point(12, 194);
+            this.textBox1.Multiline = true;
+            this.textBox1.Name = "textBox1";
+            this.textBox1.Size = new Size(421, 40);
+            this.textBox1.TabIndex = 2;
+            // 
+            // textBox2
+            // 
+            this.textBox2.Location = new Point(12, 240);
+            this.textBox2.Multiline = true;
+            this.textBox2.Name = "textBox2";
+            this.textBox2.Size = new Size(421, 40);
+            this.textBox2.TabIndex = 3;
+            // 
+            // IconSetting
+            // 
+            this.AutoScaleDimensions = new SizeF(6F, 12F);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(445, 319);
+            this.Controls.Add(this.textBox2);
+            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.listView1);
+            this.Name = "IconSetting";
+            this.Text = "图标配置";
+            this.FormClosed += new FormClosedEventHandler(this.IconSetting_FormClosed);
+            this.Load += new EventHandler(this.Form1_Load);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+    }
+}
