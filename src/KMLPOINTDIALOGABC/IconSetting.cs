@@ -69,7 +69,7 @@ namespace KMLPOINTDIALOGABC
                 imageList1.Images.Add(temp);
                 // Only the parent folder name and the file name are kept, so sub\a.png gives an
                 // entry ending in sub/a.png.
-                string[] parts = files.FullName.Split('\\');
+                string[] parts = files.FullName.Split(Path.DirectorySeparatorChar);
                 iconUrls.Add("http://maps.google.com/mapfiles/kml/" + parts[parts.Length - 2] + "/" + parts[parts.Length - 1]);                
             }
             
@@ -115,7 +115,7 @@ namespace KMLPOINTDIALOGABC
             string[] parts = iconUrls[listView1.Items.IndexOf(listView1.FocusedItem)].ToString().Split('/');
             // The last two entry segments are turned back into a local path, which matches the
             // file only when it lies one folder below 图标.
-            textBox1.Text = Application.StartupPath + "\\图标\\" + parts[parts.Length - 2] + "\\" + parts[parts.Length - 1];
+            textBox1.Text = Path.Combine(Application.StartupPath, "图标", parts[parts.Length - 2], parts[parts.Length - 1]);
             textBox2.Text = textBox1.Text;
             if (forma != null)
             {

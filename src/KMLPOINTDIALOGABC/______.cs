@@ -10,7 +10,7 @@ using System.Collections;
 namespace KMLPOINTDIALOGABC
 {
     /// <summary>
-    /// Same picker as IconSetting, except that mylayer is a Map__text.图标符号设置 form.
+    /// Same picker as IconSetting.
     /// </summary>
     public class 图标配制 : Form
     {
@@ -26,7 +26,7 @@ namespace KMLPOINTDIALOGABC
         public KML处理专家.renravik forma2;
         public KML处理专家.双表查找 forma5;
         public 赣州移动综合资管数据检验工具单表模式.Form1 forma3;
-        public Map__text.图层符号设置 mylayer;
+        public Map__text.layerSetting mylayer;
 
         private IContainer components;
         private ListView listView1;
@@ -68,7 +68,7 @@ namespace KMLPOINTDIALOGABC
                 imageList1.Images.Add(temp);
                 // Only the parent folder name and file name are kept, so sub\a.png gives an entry
                 // ending in sub/a.png.
-                string[] parts = files.FullName.Split('\\');
+                string[] parts = files.FullName.Split(Path.DirectorySeparatorChar);
                 iconUrls.Add("http://maps.google.com/mapfiles/kml/" + parts[parts.Length - 2] + "/" + parts[parts.Length - 1]);                
             }
             
@@ -112,7 +112,7 @@ namespace KMLPOINTDIALOGABC
             string[] parts = iconUrls[listView1.Items.IndexOf(listView1.FocusedItem)].ToString().Split('/');
             // Rebuilds the local path from the last two segments, matching the file only when it
             // lies one folder below 图标.
-            textBox1.Text = Application.StartupPath + "\\图标\\" + parts[parts.Length - 2] + "\\" + parts[parts.Length - 1];
+            textBox1.Text = Path.Combine(Application.StartupPath, "图标", parts[parts.Length - 2], parts[parts.Length - 1]);
             textBox2.Text = textBox1.Text;
             if (forma != null)
             {

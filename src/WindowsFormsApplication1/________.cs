@@ -14,7 +14,6 @@ using KML处理专家;
 using photo2kml;
 using WindowsFormsApplication7;
 using XmlExplorer.Controls;
-using XmlExplorer.TreeView;
 using EARTHLib;
 using ADOX;
 using WebRequestTest.Common;
@@ -35,7 +34,7 @@ namespace WindowsFormsApplication1
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern int ShowWindow(IntPtr hwnd, int nCmdShow);
-        public Map__text.mapcontrol buggis;
+        public Map__text.林业病虫害地理信息系统 buggis;
 
         public 数据导入查询分析()
         {
@@ -628,7 +627,7 @@ namespace WindowsFormsApplication1
         /// </summary>
         public void getImportDataBase()
         {
-            filesearch s = new filesearch();
+            myfilesearch s = new myfilesearch();
             s.SearchFileByExtensionReturnFileName(Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库", new string[] { ".mdb" });
             listBox1.DataSource = s.lfilepath;
         }
@@ -1157,9 +1156,9 @@ namespace WindowsFormsApplication1
             {
                 saveFileName = saveDialog.FileName + ".xls";
             }
-            // On cancel, FileName keeps its initial value. An empty name becomes ".xls", which has
-            // no drive colon and so ends the export.
-            if (saveFileName.IndexOf(":") < 0) { return; } //被点了取消  
+            // On cancel, FileName keeps its initial value. An empty name becomes ".xls", which is
+            // not an absolute path and so ends the export.
+            if (!Path.IsPathRooted(saveFileName)) { return; } //被点了取消  
             Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.ApplicationClass
             (); if (xlApp == null)
             {

@@ -19,7 +19,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using EXCEL转KML高级模式通用版本;
 using DataGridViewToExcel;
 using System.Data.OleDb;
-using ADODB;
 using WebRequestTest;
 using WindowsFormsApplication7;
 using Ionic.Zip;
@@ -770,7 +769,7 @@ namespace WindowsFormsApplication1
 
         public void getImportDataBase()
         {
-            filesearch fsh = new filesearch();
+            myfilesearch fsh = new myfilesearch();
             fsh.SearchFileByExtensionReturnFileName(Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库", new string[] { ".mdb" });
             listBox1.DataSource = fsh.lfilepath;
         }
@@ -1633,9 +1632,7 @@ namespace WindowsFormsApplication1
                 else
                 {
                     DataTable dta = GetDgvToTable(dataGridView3);//转成dt
-                    // The name-only polygon search filters on grid column 24, not column 0, so the
-                    // polygon grid needs at least 25 columns.
-                    string strFilter = dataGridView3.Columns[24].Name + " like '%" + tBoxPolygonFullSearch.Text.Replace("'", "''") + "%'";
+                    string strFilter = dataGridView3.Columns[0].Name + " like '%" + tBoxPolygonFullSearch.Text.Replace("'", "''") + "%'";
                     DataRow[] drs = dta.Select(strFilter);
                     DataTable dt1 = dta.Clone();
                     for (int i = 0; i < drs.Length; i++)

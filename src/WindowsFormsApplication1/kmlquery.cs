@@ -54,7 +54,7 @@ namespace WindowsFormsApplication1
         /// </summary>
         private string[] usbserailnumberList = new string[1] { "20131230001636C" };
         photo2kml.SoftReg sr = new photo2kml.SoftReg();
-        public Map__text.病虫害管理地理信息平台 buggis;
+        public Map__text.林业病虫害地理信息系统 buggis;
         public string accessdb = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "经纬度数据.mdb";
         /// <summary>
         /// Null until a file is imported or a database is picked from the list. The query buttons
@@ -712,7 +712,7 @@ namespace WindowsFormsApplication1
         }
         public void getImportDataBase()
         {
-            KML处理专家.filesearch filesearch = new KML处理专家.filesearch();
+            KML处理专家.myfilesearch filesearch = new KML处理专家.myfilesearch();
             filesearch.SearchFileByExtensionReturnFileName(Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库", new string[] { ".mdb" });
             // SelectedValue of this list is later used directly as a database path, so lfilepath
             // entries must be full paths.
@@ -1466,10 +1466,9 @@ namespace WindowsFormsApplication1
                 saveFileName = saveDialog.FileName;
             else
                 saveFileName = saveDialog.FileName + ".xls";
-            // A path without a drive colon is treated as cancel. Cancelling leaves an empty name,
-            // which becomes .xls, so the method returns. A UNC path also has no colon and takes
-            // the same exit.
-            if (saveFileName.IndexOf(":") < 0) return; //被点了取消  
+            // A path that is not absolute is treated as cancel. Cancelling leaves an empty name,
+            // which becomes .xls, so the method returns.
+            if (!Path.IsPathRooted(saveFileName)) return; //被点了取消  
             Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.ApplicationClass();
             if (xlApp == null)
             {

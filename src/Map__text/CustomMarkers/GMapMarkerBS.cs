@@ -74,7 +74,7 @@ namespace Map__text.CustomMarkers
             // default branch runs.
             try //考虑到图标可能在文件夹内被修改了
             {
-               KML处理专家.myfilesearch.SearchFile(System.Windows.Forms.Application.StartupPath + @"\" + "图标", bitmapName, ref considerPath);
+               KML处理专家.myfilesearch.SearchFile(Path.Combine(System.Windows.Forms.Application.StartupPath, "图标"), bitmapName, ref considerPath);
 
             }
             catch
@@ -99,16 +99,16 @@ namespace Map__text.CustomMarkers
                     {
                         myWebclient.DownloadFile(bitmapName, string.Concat(System.Windows.Forms.Application.StartupPath, @"\", "图标", @"\", "shapes", @"\", filename));
 
-                        myBitmap = (Bitmap)Bitmap.FromFile(string.Concat(System.Windows.Forms.Application.StartupPath, @"\", "图标", @"\", "shapes", @"\", filename));
+                        myBitmap = (Bitmap)Bitmap.FromFile(Path.Combine(System.Windows.Forms.Application.StartupPath, "图标", "shapes", filename));
                     }
                     else
                     {
-                        myBitmap = (Bitmap)Bitmap.FromFile(string.Concat(System.Windows.Forms.Application.StartupPath, @"\", "图标", @"\", "shapes", @"\", filename));
+                        myBitmap = (Bitmap)Bitmap.FromFile(Path.Combine(System.Windows.Forms.Application.StartupPath, "图标", "shapes", filename));
                     }
                 }
                 else
                 {
-                bitmapName = @System.Windows.Forms.Application.StartupPath + @"\图标" + @"\shapes" + @"\" + "placemark_circle_highlight.png";
+                bitmapName = Path.Combine(System.Windows.Forms.Application.StartupPath, "图标", "shapes", "placemark_circle_highlight.png");
                     myBitmap = (Bitmap)Bitmap.FromFile(@bitmapName);
                 }
             }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Runtime.Serialization;
 using System.Drawing;
 using System.Security.Permissions;
-using GMap.NET.Internals;
 namespace Map__text.CustomMarkers
 {
     /// <summary>
