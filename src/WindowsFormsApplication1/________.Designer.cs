@@ -590,8 +590,8 @@ namespace WindowsFormsApplication1
             this.MaximizeBox = false;
             this.Name = "数据导入查询分析";
             this.Text = "kml\\kmz转access支持全文搜索";
-            this.Load += new System.EventHandler(this.数据导入查询分析_Load_1);
             this.Load += new System.EventHandler(this.数据导入查询分析_Load);
+            this.Load += new System.EventHandler(this.数据导入查询分析_Load_1);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.tabPage6.ResumeLayout(false);
