@@ -44,7 +44,7 @@ namespace SharpKml.Base
         private readonly byte blue;
         private readonly byte alpha;
 
-        public Color32(byte red, byte green, byte blue, byte alpha)
+        public Color32(byte alpha, byte blue, byte green, byte red)
         {
             this.red = red;
             this.green = green;
