@@ -86,7 +86,7 @@ namespace 大奇地图
                                 if (sarr[i].ToString() != "")
                                 {
                                     string[] newarr = sarr[i].Split(',');
-                                    Coordinate c = new Coordinate(Convert.ToDouble(newarr[0]), Convert.ToDouble(newarr[1]), Convert.ToDouble(newarr[2]));
+                                    Coordinate c = new Coordinate(Convert.ToDouble(newarr[0]), Convert.ToDouble(newarr[1]));
                                     cols.Add(c);
                                 }
                             }
@@ -132,7 +132,7 @@ namespace 大奇地图
                                     if (sarr[i].ToString() != "")
                                     {
                                         string[] newarr = sarr[i].Split(',');
-                                        Coordinate c = new Coordinate(Convert.ToDouble(newarr[0]), Convert.ToDouble(newarr[1]), Convert.ToDouble(newarr[2]));
+                                        Coordinate c = new Coordinate(Convert.ToDouble(newarr[0]), Convert.ToDouble(newarr[1]));
                                         cols.Add(c);
                                     }
                                 }
