@@ -1606,7 +1606,7 @@ namespace WindowsFormsApplication1
 
         /// <summary>
         /// Loads the three tables of the chosen cache database in point, line, polygon order, then
-        /// opens the matching copied file in Google Earth, trying .kmz before .kml.
+        /// opens the copied file named as the database less .mdb in Google Earth, .kmz added if found.
         /// </summary>
         private void listBox1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
@@ -1628,7 +1628,7 @@ namespace WindowsFormsApplication1
                 }
                 else
                 {
-                    GeApp.OpenKmlFile(Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的KML或KMZ文件" + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(currentdatabase) + ".kml", 1);
+                    GeApp.OpenKmlFile(Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的KML或KMZ文件" + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(currentdatabase), 1);
                 }
             }
         }

@@ -1017,7 +1017,7 @@ namespace WindowsFormsApplication1
                 }
                 else
                 {
-                    GeApp.OpenKmlFile(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的KML或KMZ文件" + Path.DirectorySeparatorChar + System.IO.Path.GetFileNameWithoutExtension(currentdatabase) + ".kml", 1);
+                    GeApp.OpenKmlFile(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的KML或KMZ文件" + Path.DirectorySeparatorChar + System.IO.Path.GetFileNameWithoutExtension(currentdatabase), 1);
                 }
 
 
