@@ -56,10 +56,7 @@ namespace KmlTool.Tests
             tool.Show();
             string kml = Path.Combine(dir, tool.Name + ".kml");
             File.Copy(Path.Combine(Application.StartupPath, "data", "样例.kml"), kml);
-            using (new User(kml))
-            {
-                tool.GetType().GetMethod("openkmlorkmzfile").Invoke(tool, null);
-            }
+            User.Import(tool, kml);
             MethodInfo click = tool.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
             string xls = Path.Combine(dir, "点.xls");
             using (new User(xls))

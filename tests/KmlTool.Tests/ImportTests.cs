@@ -46,18 +46,6 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// 文件 → 打开kml或kmz's method, the user typing path into the file dialog, then answering.
-        /// </summary>
-        static List<string> Import(Form tool, string path, params string[] answers)
-        {
-            using (User user = new User(new[] { path }.Concat(answers).ToArray()))
-            {
-                tool.GetType().GetMethod("openkmlorkmzfile").Invoke(tool, null);
-                return user.Messages;
-            }
-        }
-
-        /// <summary>
         /// The point, line and polygon tables the tool's three grids show.
         /// </summary>
         static DataTable[] Grids(Form tool)
@@ -87,7 +75,7 @@ namespace KmlTool.Tests
             {
                 new ProgramFolder();
                 map.importKmlPointOverlay.Markers.Clear();
-                Assert.Equal(new[] { "完成" }, Import(tool, sample));
+                Assert.Equal(new[] { "完成" }, User.Import(tool, sample));
                 DataTable[] t = Grids(tool);
                 Assert.Equal(new[] { 2, 1, 1 }, t.Select(x => x.Rows.Count));
                 DataRow p = t[0].Rows[0];
@@ -119,9 +107,9 @@ namespace KmlTool.Tests
             foreach (Form tool in Tools())
             {
                 new ProgramFolder();
-                Import(tool, sample);
+                User.Import(tool, sample);
                 string[][] kml = Grids(tool).Select(Rows).ToArray();
-                Assert.Equal(new[] { "完成" }, Import(tool, kmz));
+                Assert.Equal(new[] { "完成" }, User.Import(tool, kmz));
                 Assert.Equal(kml, Grids(tool).Select(Rows).ToArray());
                 Assert.Equal(kml[0], Rows(Cached("样例.kmz", "点数据")));
             }
@@ -136,7 +124,7 @@ namespace KmlTool.Tests
         public void DoubleClickingACachedDatabaseReloadsIt()
         {
             Form first = Tools()[0];
-            Import(first, sample);
+            User.Import(first, sample);
             string[][] imported = Grids(first).Select(Rows).ToArray();
             string copied = Path.Combine(dir, "已经导入的KML或KMZ文件", "样例.kml");
             File.Copy(sample, copied);
@@ -174,7 +162,7 @@ namespace KmlTool.Tests
                 + "<Polygon><outerBoundaryIs><LinearRing><coordinates>115,28 115.1,28 115.1,28.1 115,28</coordinates></LinearRing></outerBoundaryIs></Polygon>"
                 + "</MultiGeometry></Placemark></Folder></Folder></Document></kml>");
             Form tool = Tools()[1];
-            Import(tool, kml);
+            User.Import(tool, kml);
             DataTable[] t = Grids(tool);
             Assert.Equal(new[] { "多部件|115|28||s||s|s|||||a.png|||||a.png", "多部件|115,28 115.1,28.1||s|s|s|ff0000ff||ff0000ff|", "多部件|115,28 115.1,28 115.1,28.1 115,28||s|s|s|ff0000ff||7f00ff00|7f00ff00" },
                 t.Select(x => string.Join("|", x.Rows.Cast<DataRow>().Single().ItemArray)));
@@ -191,15 +179,15 @@ namespace KmlTool.Tests
             string kml = Path.Combine(temp, "重复.kml");
             File.Copy(sample, kml, true);
             Form[] three = Tools();
-            Import(three[0], kml);
+            User.Import(three[0], kml);
             File.WriteAllText(kml, "<kml><Placemark><name>新点</name><Point><coordinates>116,29</coordinates></Point></Placemark></kml>");
 
-            Assert.Equal(new[] { "缓存中有同名文件，是否直接导入?否则删除缓存后导入数据", "完成" }, Import(three[0], kml, "Yes"));
+            Assert.Equal(new[] { "缓存中有同名文件，是否直接导入?否则删除缓存后导入数据", "完成" }, User.Import(three[0], kml, "Yes"));
             Assert.Equal(2, Grids(three[0])[0].Rows.Count);
-            Assert.Equal(new[] { "完成" }, Import(three[2], kml));
+            Assert.Equal(new[] { "完成" }, User.Import(three[2], kml));
             Assert.Equal(2, Grids(three[2])[0].Rows.Count);
 
-            Assert.Equal(new[] { "缓存中有同名文件，是否直接导入?否则删除缓存后导入数据", "完成,缩放地图可以看到导入的数据" }, Import(three[0], kml, "No"));
+            Assert.Equal(new[] { "缓存中有同名文件，是否直接导入?否则删除缓存后导入数据", "完成,缩放地图可以看到导入的数据" }, User.Import(three[0], kml, "No"));
             Assert.Equal("新点", Grids(three[0])[0].Rows.Cast<DataRow>().Single()["名称"]);
             Assert.Equal("新点", Cached("重复.kml", "点数据").Rows.Cast<DataRow>().Single()["名称"]);
         }

@@ -40,10 +40,7 @@ namespace KmlTool.Tests
             User.Field<ToolStripMenuItem>(map, menuItem).PerformClick();
             T tool = User.Open<T>().Last();
             File.Delete(Path.Combine(Application.StartupPath, "已经导入的数据库", "样例.kml.mdb"));
-            using (new User(Path.Combine(Application.StartupPath, "data", "样例.kml")))
-            {
-                tool.GetType().GetMethod("openkmlorkmzfile").Invoke(tool, null);
-            }
+            User.Import(tool, Path.Combine(Application.StartupPath, "data", "样例.kml"));
             return tool;
         }
 

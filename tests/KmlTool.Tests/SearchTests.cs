@@ -34,10 +34,7 @@ namespace KmlTool.Tests
                 Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Dispose());
             };
             tool.Show();
-            using (new User(Path.Combine(Application.StartupPath, "data", "样例.kml"), "OK"))
-            {
-                Call(tool, "openkmlorkmzfile");
-            }
+            User.Import(tool, Path.Combine(Application.StartupPath, "data", "样例.kml"), "OK");
             return tool;
         }
 

@@ -77,6 +77,19 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// The tool's 文件 → 打开kml或kmz method (openkmlorkmzfile), the user picking path in the
+        /// file dialog and then giving answers; returns the texts of the message boxes.
+        /// </summary>
+        public static List<string> Import(Form tool, string path, params string[] answers)
+        {
+            using (User user = new User(new[] { path }.Concat(answers).ToArray()))
+            {
+                tool.GetType().GetMethod("openkmlorkmzfile").Invoke(tool, null);
+                return user.Messages;
+            }
+        }
+
+        /// <summary>
         /// A private field of a window, such as one of its controls.
         /// </summary>
         public static T Field<T>(object owner, string name)
