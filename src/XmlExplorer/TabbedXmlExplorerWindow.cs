@@ -14,11 +14,14 @@ namespace XmlExplorer.Controls
     /// </summary>
     public class TabbedXmlExplorerWindow : Form
     {
-        static readonly string[] PointColumns = { "名称", "经度", "纬度", "描述文本", "StyleMapId", "StyleMapIdText", "NStyleId", "HStyleId", "正常标签颜色", "正常标签大小", "正常图标颜色", "正常图标大小", "正常图标链接", "高亮标签颜色", "高亮标签大小", "高亮图标颜色", "高亮图标大小", "高亮图标链接" };
+        /// <summary>
+        /// The fixed columns of the three tables, in order; the KML writers read rows by them too.
+        /// </summary>
+        internal static readonly string[] PointColumns = { "名称", "经度", "纬度", "描述文本", "StyleMapId", "StyleMapIdText", "NStyleId", "HStyleId", "正常标签颜色", "正常标签大小", "正常图标颜色", "正常图标大小", "正常图标链接", "高亮标签颜色", "高亮标签大小", "高亮图标颜色", "高亮图标大小", "高亮图标链接" };
 
-        static readonly string[] LineColumns = { "名称", "坐标", "描述文本", "StyleMapId", "NStyleId", "HStyleId", "正常线颜色", "正常线宽", "高亮线颜色", "高亮线宽" };
+        internal static readonly string[] LineColumns = { "名称", "坐标", "描述文本", "StyleMapId", "NStyleId", "HStyleId", "正常线颜色", "正常线宽", "高亮线颜色", "高亮线宽" };
 
-        static readonly string[] PolygonColumns = { "名称", "坐标", "描述文本", "StyleMapId", "NStyleId", "HStyleId", "正常线颜色", "正常线宽", "正常填充颜色", "高亮填充颜色" };
+        internal static readonly string[] PolygonColumns = { "名称", "坐标", "描述文本", "StyleMapId", "NStyleId", "HStyleId", "正常线颜色", "正常线宽", "正常填充颜色", "高亮填充颜色" };
 
         XNamespace ns;
 
