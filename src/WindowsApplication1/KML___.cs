@@ -653,6 +653,7 @@ namespace WindowsApplication1
         {
      
             linearray.Clear();
+            lineclect = "";
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
 
@@ -684,8 +685,8 @@ namespace WindowsApplication1
 
             }
             
-            // Only the placemarks are returned, with no document wrapper, so the result can be
-            // embedded in another KML body.
+            // Only the placemarks for this text's points are returned, with no document wrapper,
+            // so the result can be embedded in another KML body.
             return lineclect;
             
 
@@ -960,13 +961,12 @@ namespace WindowsApplication1
                             }
                         }
                     }
-                    // linetopoint is never cleared between placemarks, so each placemark passes
-                    // every point gathered so far. Because lineclect also keeps growing, segments
-                    // from earlier placemarks are added again.
+                    // Each placemark passes only its own points, so no segment joins two lines.
                     if (linetopoint != null)
                     {
                         
                         line += kmlpointtomanylinenohead(linetopoint);
+                        linetopoint = "";
                     }
                 }
             }
@@ -1013,11 +1013,11 @@ namespace WindowsApplication1
                         }
                     }
                 }
-                // This sits outside the LinearRing check, so placemarks without a ring also append
-                // segments from the points gathered so far.
+                // Each ring passes only its own points; a placemark without a ring passes none.
                 if (linetopoint != null)
                 {
                     line += kmlpointtomanylinenohead(linetopoint);
+                    linetopoint = "";
                 }
             }
             return cr.pointandlinehead + cr.yellow4linestyle + line + cr.pointandlineend;
@@ -1175,8 +1175,9 @@ namespace WindowsApplication1
         public string creatmiflinetxt(string number, string linearray)
         {
             // A Pline record is the vertex count, then one "lon lat" line per vertex, then the
-            // pen. linearray must end with a newline so the pen starts on its own line.
-            return("Pline "+number+Environment.NewLine+linearray+"    Pen (3,2,2105599)");
+            // pen. linearray must end with a newline so the pen starts on its own line; the pen
+            // line ends with one so the next record starts on its own line.
+            return("Pline "+number+Environment.NewLine+linearray+"    Pen (3,2,2105599)"+Environment.NewLine);
         }
         public string creatmifLinearRingtxt(string number, string linearray)
         {

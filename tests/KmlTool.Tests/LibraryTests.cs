@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using GMap.NET;
 using WindowsApplication1;
@@ -129,6 +130,35 @@ namespace KmlTool.Tests
 
             大奇地图.linebuffer buffer = new 大奇地图.linebuffer("<Placemark><LineString><coordinates>115,28 115.1,28</coordinates></LineString></Placemark>");
             Assert.True(buffer.isPointInThisLineBuffer(115.05, 28));
+        }
+
+        /// <summary>
+        /// Two lines and two rings: each gives its own segments only, and each MIF record starts
+        /// on a line of its own.
+        /// </summary>
+        [Fact]
+        public void TwoLinesAndTwoRingsStaySeparate()
+        {
+            string kml = "<Placemark><name>路线一</name><LineString><coordinates>115.1,28.1,0 115.2,28.15,0 115.3,28.1,0</coordinates></LineString></Placemark>"
+                + "<Placemark><name>路线二</name><LineString><coordinates>116.1,29.1,5 116.2,29.2,5</coordinates></LineString></Placemark>"
+                + "<Placemark><name>小班一</name><Polygon><outerBoundaryIs><LinearRing><coordinates>115,28,0 115.1,28,0 115.1,28.1,0 115,28,0</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>"
+                + "<Placemark><name>小班二</name><Polygon><outerBoundaryIs><LinearRing><coordinates>116,29,0 116.1,29,0 116.1,29.1,0 116,29.1,0 116,29,0</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>";
+            Assert.Equal(new[] { "115.1,28.1,0 115.2,28.15,0", "115.2,28.15,0 115.3,28.1,0", "116.1,29.1,5 116.2,29.2,5" },
+                Coordinates(new KML转换类().kmllinetomanylines(kml)));
+            Assert.Equal(new[] { "115,28,0 115.1,28,0", "115.1,28,0 115.1,28.1,0", "115.1,28.1,0 115,28,0",
+                "116,29,0 116.1,29,0", "116.1,29,0 116.1,29.1,0", "116.1,29.1,0 116,29.1,0", "116,29.1,0 116,29,0" },
+                Coordinates(new KML转换类().kmllinearringtomanylines(kml)));
+
+            KML转换类 convert = new KML转换类();
+            string pen = "    Pen (3,2,2105599)" + Environment.NewLine;
+            Assert.Equal(convert.miffilehead + "Pline 3" + Environment.NewLine + "115.1 28.1" + Environment.NewLine + "115.2 28.15" + Environment.NewLine
+                + "115.3 28.1" + Environment.NewLine + pen + "Pline 2" + Environment.NewLine + "116.1 29.1" + Environment.NewLine + "116.2 29.2" + Environment.NewLine + pen,
+                convert.kmllinetomif(kml));
+        }
+
+        static string[] Coordinates(string kml)
+        {
+            return Regex.Matches(kml, "<coordinates>(.*?)</coordinates>").Cast<Match>().Select(m => m.Groups[1].Value.Trim()).ToArray();
         }
 
         /// <summary>
