@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
@@ -119,8 +121,10 @@ namespace System.Data.OleDb
     }
 
     /// <summary>
-    /// One SQL statement. A '?' in CommandText takes the next parameter by position; parameter
-    /// names are not used, as with OleDb.
+    /// One SQL statement. A '?' in CommandText takes the next parameter by position, as with
+    /// OleDb. As with Jet, a parameter's name written bare in the statement (outside quotes) is a
+    /// parameter too. The tables' columns are text: bytes bound to them are stored as the UTF-16
+    /// text they spell, as Jet stores them.
     /// </summary>
     public class OleDbCommand
     {
@@ -158,11 +162,23 @@ namespace System.Data.OleDb
         internal SqliteCommand ToSqlite()
         {
             SqliteCommand command = connection.Sqlite.CreateCommand();
-            command.CommandText = CommandText;
+            // Splitting at single quotes leaves the text outside literals at the even places.
+            string[] pieces = CommandText.Split('\'');
+            for (int i = 0; i < pieces.Length; i += 2)
+            {
+                foreach (string name in parameters.Names)
+                {
+                    if (name != "?")
+                    {
+                        pieces[i] = Regex.Replace(pieces[i], @"(?<![\w\[])" + Regex.Escape(name) + @"(?![\w\]])", "?");
+                    }
+                }
+            }
+            command.CommandText = string.Join("'", pieces);
             foreach (object value in parameters.Values)
             {
                 SqliteParameter parameter = new SqliteParameter();
-                parameter.Value = value;
+                parameter.Value = value is byte[] ? Encoding.Unicode.GetString((byte[])value) : value;
                 command.Parameters.Add(parameter);
             }
             return command;
@@ -176,16 +192,20 @@ namespace System.Data.OleDb
     {
         internal List<object> Values = new List<object>();
 
+        internal List<string> Names = new List<string>();
+
         /// <summary>
-        /// Adds a value for the next '?'. The name is ignored.
+        /// Adds a value for the next '?' or for its name written bare in the statement.
         /// </summary>
         public void AddWithValue(string parameterName, object value)
         {
+            Names.Add(parameterName);
             Values.Add(value);
         }
 
         public void Clear()
         {
+            Names.Clear();
             Values.Clear();
         }
     }
