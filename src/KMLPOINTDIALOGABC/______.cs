@@ -63,13 +63,12 @@ namespace KMLPOINTDIALOGABC
             }
             foreach (FileInfo files in dfFoldPath.GetFiles(filter))
             {
-                // Image.FromFile keeps the file open while the image lives.
-                Image temp = Image.FromFile(files.FullName);
+                // Image.FromFile keeps the file open while the image lives, so the list gets a copy.
+                Image temp;
+                using (Image file = Image.FromFile(files.FullName)) temp = new Bitmap(file);
                 imageList1.Images.Add(temp);
-                // Only the parent folder name and file name are kept, so sub\a.png gives an entry
-                // ending in sub/a.png.
-                string[] parts = files.FullName.Split(Path.DirectorySeparatorChar);
-                iconUrls.Add("http://maps.google.com/mapfiles/kml/" + parts[parts.Length - 2] + "/" + parts[parts.Length - 1]);                
+                // The file's own path is kept, at whatever depth below 图标 it lies.
+                iconUrls.Add(files.FullName);
             }
             
         }
@@ -109,10 +108,7 @@ namespace KMLPOINTDIALOGABC
         private void listView1_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The focused item's index selects the matching iconUrls entry.
-            string[] parts = iconUrls[listView1.Items.IndexOf(listView1.FocusedItem)].ToString().Split('/');
-            // Rebuilds the local path from the last two segments, matching the file only when it
-            // lies one folder below 图标.
-            textBox1.Text = Path.Combine(Application.StartupPath, "图标", parts[parts.Length - 2], parts[parts.Length - 1]);
+            textBox1.Text = iconUrls[listView1.Items.IndexOf(listView1.FocusedItem)].ToString();
             textBox2.Text = textBox1.Text;
             if (forma != null)
             {
@@ -120,12 +116,14 @@ namespace KMLPOINTDIALOGABC
                 // Tab 0 sets the normal icon and tab 1 the highlight icon; other tabs set nothing.
                 if (forma.tabControl1.SelectedIndex == 0)
                 {
+                    forma.NormalIcon.BackgroundImage?.Dispose();
                     forma.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     // Tag carries the chosen file path for the opener.
                     forma.NormalIcon.BackgroundImage.Tag = textBox2.Text;
                 }
                 if (forma.tabControl1.SelectedIndex == 1)
                 {
+                    forma.HiglightIcon.BackgroundImage?.Dispose();
                     forma.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     forma.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
                 }
@@ -136,11 +134,13 @@ namespace KMLPOINTDIALOGABC
 
                 if (forma2.tabControl1.SelectedIndex == 0)
                 {
+                    forma2.NormalIcon.BackgroundImage?.Dispose();
                     forma2.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     forma2.NormalIcon.BackgroundImage.Tag = textBox2.Text;
                 }
                 if (forma2.tabControl1.SelectedIndex == 1)
                 {
+                    forma2.HiglightIcon.BackgroundImage?.Dispose();
                     forma2.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     forma2.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
                 }
@@ -151,11 +151,13 @@ namespace KMLPOINTDIALOGABC
 
                 if (forma3.tabControl1.SelectedIndex == 0)
                 {
+                    forma3.NormalIcon.BackgroundImage?.Dispose();
                     forma3.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     forma3.NormalIcon.BackgroundImage.Tag = textBox2.Text;
                 }
                 if (forma3.tabControl1.SelectedIndex == 1)
                 {
+                    forma3.HiglightIcon.BackgroundImage?.Dispose();
                     forma3.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     forma3.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
                 }
@@ -164,6 +166,7 @@ namespace KMLPOINTDIALOGABC
             // forma4 always gets the highlight icon.
             if (forma4 != null)
             {
+                    forma4.HiglightIcon.BackgroundImage?.Dispose();
                     forma4.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     forma4.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
 
@@ -171,6 +174,7 @@ namespace KMLPOINTDIALOGABC
             // forma1 always gets the normal icon.
             if(forma1!=null)
             {
+                forma1.NormalIcon.BackgroundImage?.Dispose();
                 forma1.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                 forma1.NormalIcon.BackgroundImage.Tag = textBox2.Text;
                        
@@ -179,11 +183,13 @@ namespace KMLPOINTDIALOGABC
             {
                 if (formaa1.tabControl1.SelectedIndex == 0)
                 {
+                    formaa1.NormalIcon.BackgroundImage?.Dispose();
                     formaa1.NormalIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     formaa1.NormalIcon.BackgroundImage.Tag = textBox2.Text;
                 }
                 if (formaa1.tabControl1.SelectedIndex == 1)
                 {
+                    formaa1.HiglightIcon.BackgroundImage?.Dispose();
                     formaa1.HiglightIcon.BackgroundImage = Image.FromFile(textBox1.Text);
                     formaa1.HiglightIcon.BackgroundImage.Tag = textBox2.Text;
                 }
@@ -191,6 +197,7 @@ namespace KMLPOINTDIALOGABC
             }
             if (mylayer != null)
             {
+                mylayer.b_icon.BackgroundImage?.Dispose();
                 mylayer.b_icon.BackgroundImage = Image.FromFile(textBox1.Text);
                 mylayer.b_icon.BackgroundImage.Tag = textBox1.Text;
 
