@@ -87,8 +87,6 @@ namespace Map__text.CustomMarkers
                 // found locally gets the default icon.
                 if (bitmapName.StartsWith("http:"))
                 {
-                    WebClient myWebclient = new WebClient();
-
                     // The cache key is the last URL segment, so different addresses ending in the
                     // same file name share one cached icon.
                     string filename = bitmapName.Split('/').Last();
@@ -97,7 +95,7 @@ namespace Map__text.CustomMarkers
                     // of the constructor.
                     if (File.Exists(string.Concat(filenames)) == false)
                     {
-                        myWebclient.DownloadFile(bitmapName, string.Concat(System.Windows.Forms.Application.StartupPath, @"\", "图标", @"\", "shapes", @"\", filename));
+                        using (WebClient myWebclient = new WebClient()) myWebclient.DownloadFile(bitmapName, string.Concat(System.Windows.Forms.Application.StartupPath, @"\", "图标", @"\", "shapes", @"\", filename));
 
                         myBitmap = (Bitmap)Bitmap.FromFile(Path.Combine(System.Windows.Forms.Application.StartupPath, "图标", "shapes", filename));
                     }
@@ -130,7 +128,7 @@ namespace Map__text.CustomMarkers
         {
             try
             {
-                Image bitmap = Image.FromFile(path);
+                Image.FromFile(path).Dispose();
 
                 return true;
             }

@@ -37,6 +37,7 @@ namespace Map__text.CustomMarkers
         {
             Pen p = new Pen(Color.Blue, 2);
             g.DrawLine(p, (float)LocalPosition.X, this.LocalPosition.Y, (float)point2.X, (float)point2.Y);
+            p.Dispose();
         }
         /// <summary>
         /// Nulling after disposal makes a repeated Dispose skip the pen and brush.
