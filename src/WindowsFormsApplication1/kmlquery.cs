@@ -253,6 +253,7 @@ namespace WindowsFormsApplication1
                 Cmm_AddRecord.CommandText = createSQLfromColums(colums, dt, dr, tablenme);
                 Cmm_AddRecord.ExecuteNonQuery();
             }
+            cnn.Close();
         }
         /// <summary>
         /// Builds one INSERT from the column names and the row's values, all as quoted text and
@@ -300,23 +301,27 @@ namespace WindowsFormsApplication1
                     // desTextByte is not a column name, so Jet treats it as a parameter. OleDb
                     // binds parameters by position, so the single value added below fills that
                     // slot.
-                    cmm.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标大小,高亮图标链接) values('" + escapeSql(item[0]) + "','" + escapeSql(item[1]) + "','" + escapeSql(item[2]) + "',desTextByte,'" + escapeSql(item[4]) + "','" + escapeSql(item[5]) + "','" + escapeSql(item[6]) + "','" + escapeSql(item[7]) + "','" + escapeSql(item[8]) + "','" + escapeSql(item[9]) + "','" + escapeSql(item[10]) + "','" + escapeSql(item[11]) + "','" + escapeSql(item[12]) + "','" + escapeSql(item[13]) + "','" + escapeSql(item[14]) + "','" + escapeSql(item[15]) + "')";
-                    byte[] destByte = System.Text.Encoding.ASCII.GetBytes(item[3].ToString());
+                    cmm.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标颜色,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标颜色,高亮图标大小,高亮图标链接) values('" + escapeSql(item[0]) + "','" + escapeSql(item[1]) + "','" + escapeSql(item[2]) + "',desTextByte,'" + escapeSql(item[4]) + "','" + escapeSql(item[5]) + "','" + escapeSql(item[6]) + "','" + escapeSql(item[7]) + "','" + escapeSql(item[8]) + "','" + escapeSql(item[9]) + "','" + escapeSql(item[10]) + "','" + escapeSql(item[11]) + "','" + escapeSql(item[12]) + "','" + escapeSql(item[13]) + "','" + escapeSql(item[14]) + "','" + escapeSql(item[15]) + "','" + escapeSql(item[16]) + "','" + escapeSql(item[17]) + "')";
+                    byte[] destByte = System.Text.Encoding.Unicode.GetBytes(item[3].ToString());
                     
                     // Parameters are cleared on each row, so only the current row's bytes are
                     // bound.
                     cmm.Parameters.Clear();
                     cmm.Parameters.AddWithValue("desTextByte", destByte);
-                    // A failed insert is skipped and the loop goes on with the next row.
+                    // A failed insert shows its error and ends the import, so ok is not shown.
                     try
                     {
                         cmm.ExecuteNonQuery();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
+                        DbConn.Close();
+                        return;
                     }
                 }
             }
+            DbConn.Close();
             MessageBox.Show("ok");
 
 
@@ -431,13 +436,9 @@ namespace WindowsFormsApplication1
         #region 打开KML文件代码
         private void 打开kml或kmzToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // The dialog and the import run on their own thread. ShowDialog requires a
-            // single-threaded apartment, so STA is set before Start. This thread also writes the
-            // grids' DataSource, which works only because the constructor turns off cross-thread
-            // call checks.
-            System.Threading.Thread newThread3 = new System.Threading.Thread(openkmlorkmzfile);//ThreadStart描述当前正在执行线程的委托   
-            newThread3.SetApartmentState(ApartmentState.STA);
-            newThread3.Start();//启动线程
+            // The dialog and the import run on the window's own thread, which owns the dialog,
+            // the grids and ldt.
+            openkmlorkmzfile();
         }
        
         /// <summary>
@@ -447,6 +448,7 @@ namespace WindowsFormsApplication1
         /// </summary>
         public void openkmlorkmzfile()
         {
+            openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
             if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
@@ -536,7 +538,7 @@ namespace WindowsFormsApplication1
 
         /// <summary>
         /// Same import as openkmlorkmzfile, run on the calling thread. When the database already
-        /// exists, only the grids are refilled, and the returned ldt keeps whatever it held before.
+        /// exists, the grids and the returned ldt are refilled from it.
         /// </summary>
         public List<DataTable> openkmlorkmz()
         {
@@ -595,6 +597,7 @@ namespace WindowsFormsApplication1
                         dataGridView1.DataSource = acdc.SelectToDataTable("select * from 点数据");
                         dataGridView3.DataSource = acdc.SelectToDataTable("select * from 多边形数据");
                         dataGridView2.DataSource = acdc.SelectToDataTable("select * from 线数据");
+                        ldt = new List<DataTable> { (DataTable)dataGridView1.DataSource, (DataTable)dataGridView2.DataSource, (DataTable)dataGridView3.DataSource };
                         System.Windows.Forms.MessageBox.Show("完成");
                     }
                     catch
@@ -669,13 +672,13 @@ namespace WindowsFormsApplication1
                 }
                 else
                 {
-                    GeApp.OpenKmlFile(openFileDialog1.FileName, 1);
                     currentdatabase = Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb";
 
                     AccessDb.AccessDbClass acdc = new AccessDb.AccessDbClass(currentdatabase);
                     dataGridView1.DataSource = acdc.SelectToDataTable("select * from 点数据");
                     dataGridView3.DataSource = acdc.SelectToDataTable("select * from 多边形数据");
                     dataGridView2.DataSource = acdc.SelectToDataTable("select * from 线数据");
+                    ldt = new List<DataTable> { (DataTable)dataGridView1.DataSource, (DataTable)dataGridView2.DataSource, (DataTable)dataGridView3.DataSource };
                     System.Windows.Forms.MessageBox.Show("完成");
                 }
 
@@ -839,6 +842,10 @@ namespace WindowsFormsApplication1
 
         private void dataGridView3_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0 || dataGridView3.Rows[e.RowIndex].IsNewRow)
+            {
+                return;
+            }
             DataTable dt = (DataTable)dataGridView3.DataSource;
             //获取选定单行后的datatable
             DataTable dt_new = new DataTable(); //创建datatable
@@ -860,6 +867,10 @@ namespace WindowsFormsApplication1
 
         private void dataGridView1_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
+            if (e.RowIndex < 0 || dataGridView1.Rows[e.RowIndex].IsNewRow)
+            {
+                return;
+            }
             // GeApp is replaced, so query and search windows opened after this get the new
             // instance.
             GeApp = new EARTHLib.ApplicationGEClass();
@@ -885,6 +896,10 @@ namespace WindowsFormsApplication1
         #region 双击datagridview的相应添加-
         private void dataGridView2_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0 || dataGridView2.Rows[e.RowIndex].IsNewRow)
+            {
+                return;
+            }
             GeApp = new EARTHLib.ApplicationGEClass();
             DataTable dt = (DataTable)dataGridView2.DataSource;
             //获取选定单行后的datatable
@@ -925,11 +940,17 @@ namespace WindowsFormsApplication1
         private void kml定位查询工具ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             kml转access数据库查询 kmltoaccess = new kml转access数据库查询();
+            kmltoaccess.Show();
         }
         #endregion
         #region 逻辑查询
         private void 查询点ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null)
+            {
+                System.Windows.Forms.MessageBox.Show("还没有导入要查询的点数据");
+                return;
+            }
             GoogleEarthApp.CreateSQL cs = new GoogleEarthApp.CreateSQL();
             cs.testColumn = GetTableColumn(currentdatabase, "点数据", "");
             cs.GeApp = GeApp;
@@ -942,6 +963,11 @@ namespace WindowsFormsApplication1
 
         private void 查询线ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null)
+            {
+                System.Windows.Forms.MessageBox.Show("还没有导入要查询的线数据");
+                return;
+            }
             GoogleEarthApp.CreateSQL cs = new GoogleEarthApp.CreateSQL();
             cs.testColumn = GetTableColumn(currentdatabase, "线数据", "");
             cs.GeApp = GeApp;
@@ -955,6 +981,11 @@ namespace WindowsFormsApplication1
 
         private void 查询多边形ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null)
+            {
+                System.Windows.Forms.MessageBox.Show("还没有导入要查询的面数据");
+                return;
+            }
             GoogleEarthApp.CreateSQL cs = new GoogleEarthApp.CreateSQL();
             cs.testColumn = GetTableColumn(currentdatabase, "多边形数据", "");
             cs.GeApp = GeApp;
@@ -993,9 +1024,13 @@ namespace WindowsFormsApplication1
         #region 生成epl3的功能
         private void listBox1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            // Shown with the default OK-only buttons.
-            DialogResult dialogResult = MessageBox.Show("是否打开当前数据库");
-            if (dialogResult == DialogResult.OK)
+            if (listBox1.SelectedValue == null)
+            {
+                return;
+            }
+            // Yes opens the selected database; No leaves the current one.
+            DialogResult dialogResult = MessageBox.Show("是否打开当前数据库", "", MessageBoxButtons.YesNo);
+            if (dialogResult == DialogResult.Yes)
             {
                 currentdatabase = listBox1.SelectedValue.ToString();
                 AccessDb.AccessDbClass acdc = new AccessDb.AccessDbClass(currentdatabase);
@@ -1115,9 +1150,9 @@ namespace WindowsFormsApplication1
                         }
                     }
                     String strBeginCharColumn = "A";//Excel起始列
-                    int k = srcDataTable.Columns.Count / 26;
+                    int k = (srcDataTable.Columns.Count - 1) / 26;
                     String strEndCharColumn = (k == 0 ? "" : ((char)(65 + k - 1)).ToString()) + ((char)(65 + srcDataTable.Columns.Count - k * 26 - 1)).ToString();//Excel结尾列
-                    Range range = worksheet.get_Range(strBeginCharColumn + "1", strEndCharColumn + (srcDataTable.Rows.Count - k * 26 + 1).ToString());//要操作的Excel中的单元格，从A1开始，从起始行到结尾行，结尾列
+                    Range range = worksheet.get_Range(strBeginCharColumn + "1", strEndCharColumn + (srcDataTable.Rows.Count + 1).ToString());//要操作的Excel中的单元格，从A1开始，从起始行到结尾行，结尾列
                     range.set_Value(Missing.Value, objData);//对Excel赋值
                     range.EntireColumn.AutoFit();//自动调整列宽
                     worksheet.get_Range(strBeginCharColumn + "1", strEndCharColumn + "1").Font.Bold=1;//加粗Excel第一行
@@ -1191,6 +1226,7 @@ namespace WindowsFormsApplication1
 
 
 
+            bool saved = true;
             try//出错概率比较大,出错是因文件已存在  
             {
                 // Marking the book as saved before the copy keeps the Close below from prompting.
@@ -1200,7 +1236,7 @@ namespace WindowsFormsApplication1
             }
             catch//文件已存在,直接跳出 请插入断点跟进  
             {
-
+                saved = false;
             }
 
             book.Close(Type.Missing, Type.Missing, Type.Missing); //如果用的是实例化Excel(new Excel.Application()),则爆出错误(文件为只读文件?),如用GC彻底释放Excel程序 注释此句即可  
@@ -1250,7 +1286,7 @@ namespace WindowsFormsApplication1
 
             }
 
-            return true;
+            return saved;
         }
 
 
@@ -1521,6 +1557,8 @@ namespace WindowsFormsApplication1
                 catch (Exception ex)
                 {
                     MessageBox.Show("导出文件时出错,文件可能正被打开！\n" + ex.Message);
+                    xlApp.Quit();
+                    return;
                 }
 
             }
@@ -1581,7 +1619,10 @@ namespace WindowsFormsApplication1
                     {
                         newDt.ImportRow((DataRow)dataRows[i]);
                     }
-                    newDt.Rows.Add();
+                    if (dataRows.Length != 0)
+                    {
+                        newDt.Rows.Add();
+                    }
                     fsr.dataGridView2.DataSource = newDt;
                 }
                 if (fsr.dataGridView2.Rows.Count != 0)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Map__text;
@@ -44,6 +45,36 @@ namespace KmlTool.Tests
             dataImport tool = new dataImport();
             tool.buggis = map;
             ExportAndCancel(tool, "导出点ToolStripMenuItem1_Click", false);
+        }
+
+        /// <summary>
+        /// kml转access数据库查询.OutDataToExcel with 27 columns (past Z) and 3 rows: the .xls holds the
+        /// header row and every cell.
+        /// </summary>
+        [Fact]
+        public void Kml转access数据库查询OutDataToExcelWritesPastColumnZ()
+        {
+            System.Data.DataTable table = new System.Data.DataTable();
+            for (int c = 0; c < 27; c++)
+            {
+                table.Columns.Add("列" + c);
+            }
+            for (int r = 0; r < 3; r++)
+            {
+                table.Rows.Add(table.Columns.Cast<System.Data.DataColumn>().Select(c => r + c.ColumnName).ToArray());
+            }
+            string xls = Path.Combine(dir, "宽.xls");
+            kml转access数据库查询.OutDataToExcel(table, xls);
+            ISheet sheet;
+            using (FileStream stream = File.OpenRead(xls))
+            {
+                sheet = new HSSFWorkbook(stream).GetSheetAt(0);
+            }
+            Assert.Equal(3, sheet.LastRowNum);
+            for (int c = 0; c < 27; c++)
+            {
+                Assert.Equal(new[] { "列" + c, "0列" + c, "1列" + c, "2列" + c }, Enumerable.Range(0, 4).Select(r => Text(sheet, r, c)));
+            }
         }
 
         /// <summary>

@@ -149,6 +149,59 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// kml转access数据库查询: double-clicking the database list before 刷新 (nothing listed) asks
+        /// nothing and changes nothing.
+        /// </summary>
+        [Fact]
+        public void DoubleClickingTheEmptyDatabaseListDoesNothing()
+        {
+            Form tool = Tools()[2];
+            using (User user = new User())
+            {
+                tool.GetType().GetMethod("listBox1_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool, new object[] { null, null });
+                Assert.Empty(user.Messages);
+            }
+            Assert.All(Grids(tool), t => Assert.Null(t));
+        }
+
+        /// <summary>
+        /// kml转access数据库查询's 文件 → 打开kml或kmz imports on the window's own thread: the grids are
+        /// filled when the menu item's click returns.
+        /// </summary>
+        [Fact]
+        public void OpenMenuImportsBeforeItReturns()
+        {
+            Form tool = Tools()[2];
+            using (User user = new User(sample))
+            {
+                User.Field<ToolStripMenuItem>(tool, "打开kml或kmzToolStripMenuItem").PerformClick();
+                Assert.Equal(new[] { "完成" }, user.Messages);
+            }
+            Assert.Equal(new[] { 2, 1, 1 }, Grids(tool).Select(x => x.Rows.Count));
+        }
+
+        /// <summary>
+        /// kml转access数据库查询's two-argument point import writes each imported point row into
+        /// 点数据 of a copy of 经纬度数据.mdb: read back, the 18 columns hold the row's values, the
+        /// Chinese description (松材线虫 严重) included.
+        /// </summary>
+        [Fact]
+        public void TwoArgumentPointImportStoresTheRowsAsTheyAre()
+        {
+            kml转access数据库查询 tool = (kml转access数据库查询)Tools()[2];
+            User.Import(tool, sample);
+            string mdb = Path.Combine(temp, "点.mdb");
+            File.Copy(Path.Combine(dir, "经纬度数据.mdb"), mdb, true);
+            using (User user = new User())
+            {
+                tool.pointdatatabletoaccess(Grids(tool)[0], mdb);
+                Assert.Equal(new[] { "ok" }, user.Messages);
+            }
+            DataTable stored = new AccessDb.AccessDbClass(mdb).SelectToDataTable("select * from 点数据");
+            Assert.Equal(Rows(Grids(tool)[0].DefaultView.ToTable(false, stored.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray())), Rows(stored));
+        }
+
+        /// <summary>
         /// A MultiGeometry placemark deep in Folders gives a point, a line and a polygon row, each
         /// styled by the placemark's single Style for both normal and highlight.
         /// </summary>

@@ -56,6 +56,26 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// kml转access数据库查询: a double-click on a grid's column header (row -1) writes nothing and
+        /// hands nothing to Google Earth.
+        /// </summary>
+        [Fact]
+        public void HeaderDoubleClickDoesNothing()
+        {
+            using (kml转access数据库查询 tool = Sample.Imported(new kml转access数据库查询()))
+            {
+                tool.tempkml = kml;
+                Assert.Equal("", Sample.Earth(() =>
+                {
+                    Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                    Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, -1));
+                    Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, -1));
+                }));
+                Assert.False(File.Exists(kml));
+            }
+        }
+
+        /// <summary>
         /// 数据导入查询分析, line row: name, all vertices and the line style.
         /// </summary>
         [Fact]

@@ -188,6 +188,25 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// kml转access数据库查询's 逻辑查询 menu before any import: each item says its kind of data is
+        /// not imported yet and opens no query window.
+        /// </summary>
+        [Fact]
+        public void QueryMenuBeforeAnImportSaysNothingIsImported()
+        {
+            using (kml转access数据库查询 tool = new kml转access数据库查询())
+            using (User user = new User())
+            {
+                foreach (string item in new[] { "查询点", "查询线", "查询多边形" })
+                {
+                    Sample.Call(tool, item + "ToolStripMenuItem_Click", null, EventArgs.Empty);
+                }
+                Assert.Equal(new[] { "还没有导入要查询的点数据", "还没有导入要查询的线数据", "还没有导入要查询的面数据" }, user.Messages);
+                Assert.Empty(User.Open<CreateSQL>());
+            }
+        }
+
+        /// <summary>
         /// Adds one condition and runs the query; the number of rows found.
         /// </summary>
         static int Run(CreateSQL query, string join, string column, string op, string value)
