@@ -48,14 +48,14 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询.OutDataToExcel with 27 columns (past Z) and 3 rows: the .xls holds the
-        /// header row and every cell.
+        /// kml转access数据库查询.OutDataToExcel with 52 columns (A to AZ) and 3 rows: the .xls holds
+        /// the header row and every cell.
         /// </summary>
         [Fact]
-        public void Kml转access数据库查询OutDataToExcelWritesPastColumnZ()
+        public void Kml转access数据库查询OutDataToExcelWritesColumnsAToAZ()
         {
             System.Data.DataTable table = new System.Data.DataTable();
-            for (int c = 0; c < 27; c++)
+            for (int c = 0; c < 52; c++)
             {
                 table.Columns.Add("列" + c);
             }
@@ -71,7 +71,7 @@ namespace KmlTool.Tests
                 sheet = new HSSFWorkbook(stream).GetSheetAt(0);
             }
             Assert.Equal(3, sheet.LastRowNum);
-            for (int c = 0; c < 27; c++)
+            for (int c = 0; c < 52; c++)
             {
                 Assert.Equal(new[] { "列" + c, "0列" + c, "1列" + c, "2列" + c }, Enumerable.Range(0, 4).Select(r => Text(sheet, r, c)));
             }
