@@ -64,8 +64,6 @@ namespace WindowsFormsApplication1
         public dataImport()
         {
             InitializeComponent();
-            // Lets openkmlorkmzfile, which runs on its own thread, set grid data sources and show
-            // dialogs on this form without the cross-thread check throwing.
             Control.CheckForIllegalCrossThreadCalls = false;
         }
 
@@ -246,6 +244,7 @@ namespace WindowsFormsApplication1
                 
                 cmd.ExecuteNonQuery();
             }//end foreach
+            conn.Close();
 
         }
 
@@ -302,9 +301,8 @@ namespace WindowsFormsApplication1
                     // desTextByte is not a column name, so Jet treats it as a parameter. OleDb
                     // binds parameters by position, and this statement has exactly one.
                     myCommand.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标大小,高亮图标链接) values('" + SqlText(dr[0]) + "','" + SqlText(dr[1]) + "','" + SqlText(dr[2]) + "',desTextByte,'" + SqlText(dr[4]) + "','" + SqlText(dr[5]) + "','" + SqlText(dr[6]) + "','" + SqlText(dr[7]) + "','" + SqlText(dr[8]) + "','" + SqlText(dr[9]) + "','" + SqlText(dr[10]) + "','" + SqlText(dr[11]) + "','" + SqlText(dr[12]) + "','" + SqlText(dr[13]) + "','" + SqlText(dr[14])+ "','" + SqlText(dr[15])+ "')";
-                    // Encoding.ASCII turns every non-ASCII character into '?', so the description
-                    // bytes keep only ASCII text.
-                    byte[] bytedestxt = System.Text.Encoding.ASCII.GetBytes(dr[3].ToString());
+                    // UTF-16 bytes, the form in which Jet stores text, so any character is kept.
+                    byte[] bytedestxt = System.Text.Encoding.Unicode.GetBytes(dr[3].ToString());
                     // Cleared on every row so the command carries exactly one parameter, matching
                     // the single placeholder.
                     myCommand.Parameters.Clear();
@@ -316,14 +314,16 @@ namespace WindowsFormsApplication1
                     }
                     catch (Exception e1)
                     {
-                        // A row whose insert fails is skipped and the remaining rows are still
-                        // written.
-                        continue;
+                        // A failed insert stops the import and shows why; "ok" is not shown.
+                        MessageBox.Show(e1.Message);
+                        dbConn.Close();
+                        return;
                     }
 
                 }
                
             }
+            dbConn.Close();
 
             MessageBox.Show("ok");
         }
@@ -435,21 +435,17 @@ namespace WindowsFormsApplication1
 
         private void 打开kml或kmzToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Thread threadkml = new Thread(openkmlorkmzfile);
-            // The dialog is shown from this worker thread, and OpenFileDialog needs a
-            // single-threaded apartment.
-            threadkml.SetApartmentState(ApartmentState.STA);
-            threadkml.Start();
+            openkmlorkmzfile();
         }
 
         //导入一个kml或kmz文件，首先判断是否已经存在导入的数据库，如果存在直接导入，不存在，则提示缓存中可能已经存在相应的数据直接导入或是删除后
         public void openkmlorkmzfile()
         {
             OpenFileDialog filedialog = new OpenFileDialog();
+            filedialog.Filter = "kml&kmz文件|*.kml;*.kmz";
 
             if (filedialog.ShowDialog() == DialogResult.OK)
             {
-                filedialog.Filter = "kml&kmz文件|*.kml;*.kmz";
                 // The cache key is only the file name plus ".mdb", e.g. "D:\maps\a.kml" maps to
                 // "已经导入的数据库\a.kml.mdb". Same-named files from different folders therefore share
                 // one cache database.
@@ -524,6 +520,7 @@ namespace WindowsFormsApplication1
                     {
 
                         MessageBox.Show(e1.ToString());
+                        return;
                     }
                 }
                 else
@@ -652,6 +649,7 @@ namespace WindowsFormsApplication1
                         dataGridView3.DataSource = acdb.SelectToDataTable("select * from 多边形数据");
 
                         dataGridView2.DataSource = acdb.SelectToDataTable("select * from 线数据");
+                        ldt = new List<DataTable> { (DataTable)dataGridView1.DataSource, (DataTable)dataGridView2.DataSource, (DataTable)dataGridView3.DataSource };
                         
                         MessageBox.Show("完成");
                     }
@@ -729,6 +727,7 @@ namespace WindowsFormsApplication1
                     dataGridView3.DataSource = acdb.SelectToDataTable("select * from 多边形数据");
                     
                     dataGridView2.DataSource = acdb.SelectToDataTable("select * from 线数据");
+                    ldt = new List<DataTable> { (DataTable)dataGridView1.DataSource, (DataTable)dataGridView2.DataSource, (DataTable)dataGridView3.DataSource };
 
                     MessageBox.Show("完成");
                 }
@@ -892,11 +891,12 @@ namespace WindowsFormsApplication1
         private void dataGridView3_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             DataTable dt = (DataTable)dataGridView3.DataSource;
+            if (e.RowIndex < 0 || e.RowIndex >= dt.Rows.Count) return;
             DataTable dt1 = new DataTable();
             dt1 = dt.Copy();
             dt1.Clear();
             // Rows[e.RowIndex] indexes the DataTable, which matches the grid row only while the
-            // grid is unsorted. A header double-click gives -1 and is not a valid index.
+            // grid is unsorted. A header or new-row double-click returns above.
             DataRow dr1 = dt.Rows[e.RowIndex];
             dt1.Rows.Add(dr1.ItemArray);
 
@@ -909,6 +909,7 @@ namespace WindowsFormsApplication1
         private void dataGridView1_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             DataTable dt = (DataTable)dataGridView1.DataSource;
+            if (e.RowIndex < 0 || e.RowIndex >= dt.Rows.Count) return;
             DataTable dt1 = new DataTable();
             dt1 = dt.Copy();
             dt1.Clear();
@@ -925,6 +926,7 @@ namespace WindowsFormsApplication1
         private void dataGridView2_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             DataTable dt = (DataTable)dataGridView2.DataSource;
+            if (e.RowIndex < 0 || e.RowIndex >= dt.Rows.Count) return;
             DataTable dt1 = new DataTable();
             dt1 = dt.Copy();
             dt1.Clear();
@@ -960,10 +962,13 @@ namespace WindowsFormsApplication1
         private void kml定位查询工具ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             dataImport t1 = new dataImport();
+            t1.Show();
         }
 
         private void 查询点ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null)
+            { MessageBox.Show("还没有导入要查询的点数据"); return; }
             CreateSQL showit = new CreateSQL();
             showit.testColumn = GetTableColumn(currentdatabase, "点数据", "");
             showit.tablename = "点数据";
@@ -975,6 +980,8 @@ namespace WindowsFormsApplication1
 
         private void 查询线ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null)
+            { MessageBox.Show("还没有导入要查询的线数据"); return; }
             CreateSQL showit = new CreateSQL();
             showit.testColumn = GetTableColumn(currentdatabase, "线数据", "");
             showit.tablename = "线数据";
@@ -987,6 +994,8 @@ namespace WindowsFormsApplication1
 
         private void 查询多边形ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null)
+            { MessageBox.Show("还没有导入要查询的面数据"); return; }
             CreateSQL showit = new CreateSQL();
             showit.testColumn = GetTableColumn(currentdatabase, "多边形数据", "");
             showit.tablename = "多边形数据";
@@ -1021,9 +1030,7 @@ namespace WindowsFormsApplication1
 
         private void listBox1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            // A message box with only an OK button returns OK however it is dismissed, so the
-            // database is always opened here.
-            if (MessageBox.Show("是否打开当前数据库") == DialogResult.OK)
+            if (MessageBox.Show("是否打开当前数据库", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 currentdatabase = listBox1.SelectedValue.ToString();
                 AccessDb.AccessDbClass acdb = new AccessDb.AccessDbClass(currentdatabase);
@@ -1177,6 +1184,7 @@ namespace WindowsFormsApplication1
                 System.Windows.Forms.Application.DoEvents();
             }
             int ColumnCount = dt.Columns.Count;
+            bool saved = true;
 
             try
             {
@@ -1187,6 +1195,7 @@ namespace WindowsFormsApplication1
             }
             catch
             {
+                saved = false;
             }
             objWorkbook.Close();
             if (objExcel != null)  
@@ -1216,7 +1225,7 @@ namespace WindowsFormsApplication1
             }
             if(aProcess.Length > 0 && !aProcess[m].HasExited)
             aProcess[m].Kill();
-            return true;
+            return saved;
         }
         public static string ExportToExcelfast(DataTable dt, string path)
         {
@@ -1488,6 +1497,7 @@ namespace WindowsFormsApplication1
                 {
                      workbook.Saved = true;
                      workbook.SaveCopyAs(saveFileName);
+                     MessageBox.Show("文件： " + saveFileName + " 保存成功", "信息提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
            
                 }
                 catch (Exception ex)
@@ -1499,7 +1509,6 @@ namespace WindowsFormsApplication1
             }
             xlApp.Quit();
             GC.Collect();
-            MessageBox.Show("文件： " + saveFileName + " 保存成功", "信息提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         private void 导出面ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1544,6 +1553,7 @@ namespace WindowsFormsApplication1
                     {
                         dt1.ImportRow(drs[i]);
                     }
+                    if (drs.Length != 0)
                     dt1.Rows.Add();
                     fsr.dataGridView2.DataSource = dt1;
                 }
@@ -1673,7 +1683,7 @@ namespace WindowsFormsApplication1
 
         private void 导出线到地图ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-          buggis.datatabletopline(ldt[1],false, buggis.importKmlPolygonOverlay);
+          buggis.datatabletopline(ldt[1],false, buggis.importKmlLineOverlay);
         }
 
         private void 导出面到地图ToolStripMenuItem1_Click(object sender, EventArgs e)

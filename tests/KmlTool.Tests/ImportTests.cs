@@ -4,6 +4,8 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 using Ionic.Zip;
 using Map__text;
@@ -190,6 +192,85 @@ namespace KmlTool.Tests
             Assert.Equal(new[] { "缓存中有同名文件，是否直接导入?否则删除缓存后导入数据", "完成,缩放地图可以看到导入的数据" }, User.Import(three[0], kml, "No"));
             Assert.Equal("新点", Grids(three[0])[0].Rows.Cast<DataRow>().Single()["名称"]);
             Assert.Equal("新点", Cached("重复.kml", "点数据").Rows.Cast<DataRow>().Single()["名称"]);
+        }
+
+        /// <summary>
+        /// dataImport's 文件 → 打开kml或kmz imports on the window's own thread: when the click
+        /// returns, 完成 has been shown and the grids are filled.
+        /// </summary>
+        [Fact]
+        public void DataImportOpenMenuImportsBeforeTheClickReturns()
+        {
+            Form tool = Tools()[1];
+            using (User user = new User(sample))
+            {
+                User.Field<ToolStripMenuItem>(tool, "打开kml或kmzToolStripMenuItem").PerformClick();
+                Assert.Equal(new[] { "完成" }, user.Messages);
+            }
+            Assert.Equal(new[] { 2, 1, 1 }, Grids(tool).Select(x => x.Rows.Count));
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        static extern long readlink(string path, byte[] buffer, long size);
+
+        /// <summary>
+        /// The files this process holds open (the targets of /proc/self/fd).
+        /// </summary>
+        static string[] OpenFiles()
+        {
+            byte[] buffer = new byte[4096];
+            return Directory.GetFiles("/proc/self/fd").Select(fd => Encoding.UTF8.GetString(buffer, 0, (int)Math.Max(0, readlink(fd, buffer, buffer.Length)))).ToArray();
+        }
+
+        /// <summary>
+        /// After dataImport's import of 样例.kml, nothing holds the cache 样例.kml.mdb open.
+        /// </summary>
+        [Fact]
+        public void DataImportClosesTheCacheAfterTheImport()
+        {
+            User.Import(Tools()[1], sample);
+            Assert.DoesNotContain(Path.Combine(dir, "已经导入的数据库", "样例.kml.mdb"), OpenFiles());
+        }
+
+        /// <summary>
+        /// dataImport's two-argument point import into a copy of 经纬度数据.mdb keeps the Chinese
+        /// descriptions of 样例.kml's points.
+        /// </summary>
+        [Fact]
+        public void DataImportPointImportKeepsChineseDescriptions()
+        {
+            dataImport tool = (dataImport)Tools()[1];
+            User.Import(tool, sample);
+            string db = Path.Combine(temp, "经纬度数据.mdb");
+            File.Copy(Path.Combine(dir, "经纬度数据.mdb"), db, true);
+            using (User user = new User())
+            {
+                tool.pointdatatabletoaccess(tool.ldt[0], db);
+                Assert.Equal(new[] { "ok" }, user.Messages);
+            }
+            Assert.Equal(tool.ldt[0].Rows.Cast<DataRow>().Select(r => r["描述文本"]), new AccessDb.AccessDbClass(db).SelectToDataTable("select 描述文本 from 点数据").Rows.Cast<DataRow>().Select(r => r[0]));
+        }
+
+        /// <summary>
+        /// dataImport with 样例.kml in the cache: openkmlorkmz returns the cached tables. When the
+        /// cached database holds no tables, 打开kml或kmz's Yes shows the error and stops there.
+        /// </summary>
+        [Fact]
+        public void DataImportCachedOpenReturnsTheCachedTablesOrStops()
+        {
+            Form[] three = Tools();
+            User.Import(three[0], sample);
+            dataImport tool = (dataImport)three[1];
+            List<DataTable> ldt;
+            using (new User(sample))
+            {
+                ldt = tool.openkmlorkmz();
+            }
+            Assert.Equal(new[] { 2, 1, 1 }, ldt.Select(t => t.Rows.Count));
+            File.WriteAllBytes(Path.Combine(dir, "已经导入的数据库", "样例.kml.mdb"), new byte[0]);
+            List<string> messages = User.Import(tool, sample, "Yes");
+            Assert.Equal(2, messages.Count);
+            Assert.Contains("点数据", messages[1]);
         }
 
         /// <summary>

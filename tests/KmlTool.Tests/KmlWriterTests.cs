@@ -90,6 +90,29 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// dataImport: double-clicking a grid's column header (row -1) or its new-row line writes
+        /// nothing and throws nothing.
+        /// </summary>
+        [Fact]
+        public void HeaderAndNewRowDoubleClicksAreIgnored()
+        {
+            using (dataImport tool = Sample.Imported(new dataImport()))
+            {
+                tool.tempkml = kml;
+                foreach (int row in new[] { -1, tool.ldt[0].Rows.Count })
+                {
+                    Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                }
+                foreach (int row in new[] { -1, tool.ldt[1].Rows.Count })
+                {
+                    Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
+                    Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
+                }
+                Assert.False(File.Exists(kml));
+            }
+        }
+
+        /// <summary>
         /// Empty 正常图标颜色 and 正常图标链接 cells take 转点设置.ini's values; the ini's icon, a path
         /// beside the ini, is packed into the .kmz.
         /// </summary>

@@ -188,6 +188,25 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// dataImport's 逻辑查询 → 查询点 before any import says nothing is imported and opens no
+        /// query window.
+        /// </summary>
+        [Fact]
+        public void DataImportQueryMenuBeforeAnImportSaysSo()
+        {
+            using (dataImport tool = new dataImport())
+            {
+                tool.Show();
+                using (User user = new User())
+                {
+                    Sample.Call(tool, "查询点ToolStripMenuItem_Click", null, EventArgs.Empty);
+                    Assert.Equal(new[] { "还没有导入要查询的点数据" }, user.Messages);
+                }
+                Assert.Empty(User.Open<CreateSQL>());
+            }
+        }
+
+        /// <summary>
         /// Adds one condition and runs the query; the number of rows found.
         /// </summary>
         static int Run(CreateSQL query, string join, string column, string op, string value)
