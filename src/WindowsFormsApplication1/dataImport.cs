@@ -300,7 +300,7 @@ namespace WindowsFormsApplication1
                 {
                     // desTextByte is not a column name, so Jet treats it as a parameter. OleDb
                     // binds parameters by position, and this statement has exactly one.
-                    myCommand.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标大小,高亮图标链接) values('" + SqlText(dr[0]) + "','" + SqlText(dr[1]) + "','" + SqlText(dr[2]) + "',desTextByte,'" + SqlText(dr[4]) + "','" + SqlText(dr[5]) + "','" + SqlText(dr[6]) + "','" + SqlText(dr[7]) + "','" + SqlText(dr[8]) + "','" + SqlText(dr[9]) + "','" + SqlText(dr[10]) + "','" + SqlText(dr[11]) + "','" + SqlText(dr[12]) + "','" + SqlText(dr[13]) + "','" + SqlText(dr[14])+ "','" + SqlText(dr[15])+ "')";
+                    myCommand.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标颜色,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标颜色,高亮图标大小,高亮图标链接) values('" + SqlText(dr[0]) + "','" + SqlText(dr[1]) + "','" + SqlText(dr[2]) + "',desTextByte,'" + SqlText(dr[4]) + "','" + SqlText(dr[5]) + "','" + SqlText(dr[6]) + "','" + SqlText(dr[7]) + "','" + SqlText(dr[8]) + "','" + SqlText(dr[9]) + "','" + SqlText(dr[10]) + "','" + SqlText(dr[11]) + "','" + SqlText(dr[12]) + "','" + SqlText(dr[13]) + "','" + SqlText(dr[14])+ "','" + SqlText(dr[15])+ "','" + SqlText(dr[16])+ "','" + SqlText(dr[17])+ "')";
                     // UTF-16 bytes, the form in which Jet stores text, so any character is kept.
                     byte[] bytedestxt = System.Text.Encoding.Unicode.GetBytes(dr[3].ToString());
                     // Cleared on every row so the command carries exactly one parameter, matching

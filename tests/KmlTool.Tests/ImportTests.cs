@@ -183,24 +183,27 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询's two-argument point import writes each imported point row into
-        /// 点数据 of a copy of 经纬度数据.mdb: read back, the 18 columns hold the row's values, the
-        /// Chinese description (松材线虫 严重) included.
+        /// The two-argument point import of kml转access数据库查询 and dataImport writes each imported
+        /// point row into 点数据 of a copy of 经纬度数据.mdb: read back, the 18 columns hold the row's
+        /// values, the Chinese description (松材线虫 严重) included.
         /// </summary>
         [Fact]
         public void TwoArgumentPointImportStoresTheRowsAsTheyAre()
         {
-            kml转access数据库查询 tool = (kml转access数据库查询)Tools()[2];
-            User.Import(tool, sample);
-            string mdb = Path.Combine(temp, "点.mdb");
-            File.Copy(Path.Combine(dir, "经纬度数据.mdb"), mdb, true);
-            using (User user = new User())
+            Form[] three = Tools();
+            foreach (Form tool in new[] { three[2], three[1] })
             {
-                tool.pointdatatabletoaccess(Grids(tool)[0], mdb);
-                Assert.Equal(new[] { "ok" }, user.Messages);
+                User.Import(tool, sample);
+                string mdb = Path.Combine(temp, "点.mdb");
+                File.Copy(Path.Combine(dir, "经纬度数据.mdb"), mdb, true);
+                using (User user = new User())
+                {
+                    tool.GetType().GetMethod("pointdatatabletoaccess", new[] { typeof(DataTable), typeof(string) }).Invoke(tool, new object[] { Grids(tool)[0], mdb });
+                    Assert.Equal(new[] { "ok" }, user.Messages);
+                }
+                DataTable stored = new AccessDb.AccessDbClass(mdb).SelectToDataTable("select * from 点数据");
+                Assert.Equal(Rows(Grids(tool)[0].DefaultView.ToTable(false, stored.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray())), Rows(stored));
             }
-            DataTable stored = new AccessDb.AccessDbClass(mdb).SelectToDataTable("select * from 点数据");
-            Assert.Equal(Rows(Grids(tool)[0].DefaultView.ToTable(false, stored.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray())), Rows(stored));
         }
 
         /// <summary>
@@ -283,25 +286,6 @@ namespace KmlTool.Tests
         {
             User.Import(Tools()[1], sample);
             Assert.DoesNotContain(Path.Combine(dir, "已经导入的数据库", "样例.kml.mdb"), OpenFiles());
-        }
-
-        /// <summary>
-        /// dataImport's two-argument point import into a copy of 经纬度数据.mdb keeps the Chinese
-        /// descriptions of 样例.kml's points.
-        /// </summary>
-        [Fact]
-        public void DataImportPointImportKeepsChineseDescriptions()
-        {
-            dataImport tool = (dataImport)Tools()[1];
-            User.Import(tool, sample);
-            string db = Path.Combine(temp, "经纬度数据.mdb");
-            File.Copy(Path.Combine(dir, "经纬度数据.mdb"), db, true);
-            using (User user = new User())
-            {
-                tool.pointdatatabletoaccess(tool.ldt[0], db);
-                Assert.Equal(new[] { "ok" }, user.Messages);
-            }
-            Assert.Equal(tool.ldt[0].Rows.Cast<DataRow>().Select(r => r["描述文本"]), new AccessDb.AccessDbClass(db).SelectToDataTable("select 描述文本 from 点数据").Rows.Cast<DataRow>().Select(r => r[0]));
         }
 
         /// <summary>
