@@ -190,9 +190,8 @@ namespace WindowsApplication1
                      if (gridView[j, i].ValueType == typeof(string))
                      {  
                          // A leading apostrophe makes Excel store the value as text, so "0123"
-                         // keeps its leading zero. This line calls Value.ToString(), so it needs a
-                         // non-null value.
-                         excel.Cells[i + 2, j + 1] = "'" + gridView[j, i].Value.ToString();  
+                         // keeps its leading zero. An empty (null) value gives an empty cell.
+                         excel.Cells[i + 2, j + 1] = "'" + gridView[j, i].Value;  
                      }  
                      else {  
                          excel.Cells[i + 2, j + 1] = gridView[j, i].Value;            
@@ -336,6 +335,7 @@ namespace WindowsApplication1
         ///*******将KML点转换为mif文件********
         public string kmlpointtomif(string kmltext)
         {
+            mif1 = null;
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -367,9 +367,9 @@ namespace WindowsApplication1
                         miflatitude = coordinatearray[1];
                         
                     }
-                    // mif1 is overwritten for each point placemark, so the method returns only the
-                    // last point's text, or null when no point is found.
-                    mif1 = pointtomif(mifname, miflongtitude, miflatitude);
+                    // Each point placemark adds its record, so the method returns every point's
+                    // text, or null when no point is found.
+                    mif1 += pointtomif(mifname, miflongtitude, miflatitude);
                 }
             }
             return mif1;
@@ -504,6 +504,7 @@ namespace WindowsApplication1
         public string kmlpointtoline(string kmltext)
         {
             int count = 0;
+            linepointclect = "";
 
             // An Excel window is opened and shown, but nothing is written to it.
             Excel.ApplicationClass excel1 = new Excel.ApplicationClass();
@@ -531,8 +532,7 @@ namespace WindowsApplication1
                         count++;
 
                         // The altitude is forced to 0, whatever the source had. linepointclect is
-                        // an instance field that is never cleared, so repeated calls on one
-                        // instance keep appending.
+                        // an instance field, cleared at the start of each call.
                         linepointclect = linepointclect + coordinatearray[0] + "," + coordinatearray[1] + "," + "0"+" ";
                         
                     }
@@ -570,6 +570,8 @@ namespace WindowsApplication1
         public string kmlpointtoLinearRing(string kmltext)
         {
             int count = 0;
+            linepointclect = "";
+            fistpoint = "";
             Excel.ApplicationClass excel1 = new Excel.ApplicationClass();
             excel1.Application.Workbooks.Add(true);
             excel1.Visible = true;
@@ -598,7 +600,7 @@ namespace WindowsApplication1
                     {
                        // Each coordinate is copied as it is, altitude included, with a trailing
                        // space as separator. This shares the linepointclect field with
-                       // kmlpointtoline.
+                       // kmlpointtoline; each call clears it first.
                        linepointclect = linepointclect + reMC.Groups[1].Value.ToString()+" ";
                         
                     }
@@ -613,9 +615,9 @@ namespace WindowsApplication1
         
         public string kmlpointtomanyline(string kmltext)
         {
-            // linearray is cleared per call, but lineclect is not, so segments from earlier calls
-            // stay in the result.
+            // linearray and lineclect are cleared per call, so only this text's segments are returned.
             linearray.Clear();
+            lineclect = "";
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
 
@@ -735,6 +737,7 @@ namespace WindowsApplication1
         {
 
             int m = 0;
+            modetxt = "";
             Excel.Application excel1 = new Excel.ApplicationClass();
             excel1.Application.Workbooks.Add(true);
             // The sheet receives only longitude and latitude, one row per model.
@@ -786,8 +789,7 @@ namespace WindowsApplication1
                         excel1.Cells[m + 1, 3] = coordinatearray[1];
                          // Each model is placed at altitude 0, relative to the ground, with no
                          // rotation and unit scale. The texture aliases come from modelinkend1,
-                         // not modelinkend. modetxt is a field, so models from earlier calls stay
-                         // in.
+                         // not modelinkend. modetxt is a field, cleared at the start of each call.
                          modetxt = modetxt+Environment.NewLine + modeplacemarkhead + cell.ToString() +modelnameend+ coordinatearray[0].ToString() + modemid + coordinatearray[1].ToString()+  modelinkhead +modlepath+ modelinkend1;
                         m++;
                         number++;
@@ -864,9 +866,11 @@ namespace WindowsApplication1
                                 // the names sit as header rows between the coordinate blocks.
                                 excel1.Cells[n, 1] = linestring1POINT[0];
                                 excel1.Cells[n, 2] = linestring1POINT[1];
-                                // Each tuple must have three parts, "lon,lat,alt". A 2-part tuple
-                                // cannot fill column 3.
-                                excel1.Cells[n, 3] = linestring1POINT[2];
+                                // A 2-part tuple "lon,lat" leaves column 3 empty.
+                                if (linestring1POINT.Length > 2)
+                                {
+                                    excel1.Cells[n, 3] = linestring1POINT[2];
+                                }
                                 n++;
                              }
                            }
@@ -884,6 +888,7 @@ namespace WindowsApplication1
         {         
             int m = 0;
             int l = 0;
+            linetopoint = null;
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -911,8 +916,8 @@ namespace WindowsApplication1
                             if (linestring1[l].ToString() != "")
                             {
                                 读取EXCEL.creatsimplepointarray creatline1 = new 读取EXCEL.creatsimplepointarray();
-                                // Each vertex becomes its own point placemark. linetopoint is not
-                                // reset, so repeated calls append to the earlier result.
+                                // Each vertex becomes its own point placemark. linetopoint is
+                                // reset at the start of each call.
                                 linetopoint += creatline1.creatpointplacemark("", "", "", linestring1[l].ToString());
                                 
                             }
@@ -1026,6 +1031,7 @@ namespace WindowsApplication1
         {
             int m = 0;
             int l = 0;
+            linetopoint = null;
 
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
@@ -1045,9 +1051,9 @@ namespace WindowsApplication1
                     for (m = 0; m < coordlines.Length; m++)
                     {
                         string[] linestring1 = coordlines[m].Split(' ');
-                        // The last space-separated token of each line is skipped. In a ring
-                        // written on one line, that is the closing repeat of the first point.
-                        for (l = 0; l < linestring1.Length-1; l++)
+                        // The last token of the last line is skipped: the ring's closing repeat
+                        // of the first point.
+                        for (l = 0; l < linestring1.Length - (m == coordlines.Length - 1 ? 1 : 0); l++)
                         {
 
                             if (linestring1[l].ToString() != "")
@@ -1061,8 +1067,7 @@ namespace WindowsApplication1
                 }
                 }
                 
-            // linetopoint is not cleared here, so the result also holds points left from earlier
-            // calls on this instance.
+            // linetopoint is cleared at the start, so the result holds this text's points only.
             return  linetopoint;
         }  
           //*************KML线段转换为mif格式****
@@ -1071,6 +1076,7 @@ namespace WindowsApplication1
         public string kmllinetomif(string kmltext)
         {
             int m = 0;
+            miflinetxt = "";
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -1085,9 +1091,9 @@ namespace WindowsApplication1
                     Regex rgn = new Regex(@"<name>(.*?)</name>", RegexOptions.Multiline);
                     MatchCollection matchn = rgn.Matches(matchtxt);
                     mifline = "";
-                    // Only the first text line of the first coordinates element is read, so
-                    // vertices on later lines are dropped.
-                    string[] l = matchc[0].Groups[1].Value.ToString().Trim().Split(Environment.NewLine.ToCharArray())[0].Split(' ');
+                    // Every text line of the first coordinates element is read, one vertex per
+                    // tuple.
+                    string[] l = matchc[0].Groups[1].Value.ToString().Trim().Split((Environment.NewLine + " ").ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     for (m = 0; m < l.Length; m++)
                     {
                      
@@ -1101,9 +1107,8 @@ namespace WindowsApplication1
                                 mifline += linestring1POINT [0]+" "+linestring1POINT[1]+Environment.NewLine;
                              }     
                 }
-                    // The vertex count comes from the raw token count, which includes empty tokens
-                    // from double spaces. It can therefore exceed the number of vertex lines
-                    // written. miflinetxt is a field and keeps records from earlier calls.
+                    // The vertex count is the tuple count, so it matches the vertex lines written.
+                    // miflinetxt is a field, cleared at the start of each call.
                     miflinetxt+=creatmiflinetxt(l.Length.ToString(),mifline);
                 }
             }
@@ -1132,6 +1137,7 @@ namespace WindowsApplication1
         public string kmllinearringtomif(string kmltext)
         {
             int m = 0;
+            miflinetxt = "";
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -1146,8 +1152,8 @@ namespace WindowsApplication1
                     Regex rgn = new Regex(@"<name>(.*?)</name>", RegexOptions.Multiline);
                     MatchCollection matchn = rgn.Matches(matchtxt);
                     mifline = "";
-                    // As with lines, only the first text line of the ring's coordinates is read.
-                    string[] l = matchc[0].Groups[1].Value.ToString().Trim().Split(Environment.NewLine.ToCharArray())[0].Split(' ');
+                    // As with lines, every text line of the ring's coordinates is read.
+                    string[] l = matchc[0].Groups[1].Value.ToString().Trim().Split((Environment.NewLine + " ").ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     for (m = 0; m < l.Length; m++)
                     {
 
@@ -1339,9 +1345,11 @@ namespace WindowsApplication1
 
                                      excel1.Cells[n, 1] = linestring1POINT[0];
                                      excel1.Cells[n, 2] = linestring1POINT[1];
-                                     // Each ring tuple must have three parts, or column 3 cannot
-                                     // be filled.
-                                     excel1.Cells[n, 3] = linestring1POINT[2];
+                                     // A 2-part tuple "lon,lat" leaves column 3 empty.
+                                     if (linestring1POINT.Length > 2)
+                                     {
+                                         excel1.Cells[n, 3] = linestring1POINT[2];
+                                     }
                                      n++;
                                  }
                              }

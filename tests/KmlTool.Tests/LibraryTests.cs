@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -33,7 +34,8 @@ namespace KmlTool.Tests
         [Fact]
         public void KmlPointsToMif()
         {
-            Assert.Equal("Point 115.3 28.3" + Environment.NewLine + "    Symbol (35,0,12)" + Environment.NewLine, new KML转换类().kmlpointtomif(Sample));
+            string symbol = Environment.NewLine + "    Symbol (35,0,12)" + Environment.NewLine;
+            Assert.Equal("Point 115.0 28.0" + symbol + "Point 115.3 28.3" + symbol, new KML转换类().kmlpointtomif(Sample));
         }
 
         [Fact]
@@ -128,8 +130,13 @@ namespace KmlTool.Tests
                 + "<Placemark><name>b</name><Point><coordinates>115.3,28.3</coordinates></Point></Placemark>", db);
             Assert.Equal(new[] { "1|a|115|28|12|no", "2|b|115.3|28.3|0|no" }, Rows(db, "经纬度数据"));
 
-            大奇地图.linebuffer buffer = new 大奇地图.linebuffer("<Placemark><LineString><coordinates>115,28 115.1,28</coordinates></LineString></Placemark>");
-            Assert.True(buffer.isPointInThisLineBuffer(115.05, 28));
+            string line = "<Placemark><LineString><coordinates>115,28 115.1,28</coordinates></LineString></Placemark>";
+            Assert.True(new 大奇地图.linebuffer(line).isPointInThisLineBuffer(115.05, 28));
+            Assert.True(new 大奇地图.linebuffer(new List<string> { line }).isPointInThisLineBuffer(115.05, 28));
+
+            // The Excel sheets take 2-part coordinates too (the sample's ring has them).
+            new KML转换类().kmllinetoexcel(line);
+            new KML转换类().kmllinearringtoexcel(Sample);
         }
 
         /// <summary>
@@ -154,6 +161,54 @@ namespace KmlTool.Tests
             Assert.Equal(convert.miffilehead + "Pline 3" + Environment.NewLine + "115.1 28.1" + Environment.NewLine + "115.2 28.15" + Environment.NewLine
                 + "115.3 28.1" + Environment.NewLine + pen + "Pline 2" + Environment.NewLine + "116.1 29.1" + Environment.NewLine + "116.2 29.2" + Environment.NewLine + pen,
                 convert.kmllinetomif(kml));
+        }
+
+        /// <summary>
+        /// Coordinates written one tuple per line: a ring gives every point but the closing one,
+        /// and a MIF record takes every vertex with their count.
+        /// </summary>
+        [Fact]
+        public void OneTuplePerLine()
+        {
+            string ring = "<Placemark><Polygon><outerBoundaryIs><LinearRing><coordinates>\n115,28,0\n115.1,28,0\n115.1,28.1,0\n115,28,0\n</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>";
+            Assert.Equal(new[] { "115,28,0", "115.1,28,0", "115.1,28.1,0" }, Coordinates(new KML转换类().kmllinearringtopoint(ring)));
+
+            KML转换类 convert = new KML转换类();
+            string nl = Environment.NewLine;
+            Assert.Equal(convert.miffilehead + "Pline 3" + nl + "114.9 27.9" + nl + "115.1 28.1" + nl + "115.2 28.2" + nl + "    Pen (3,2,2105599)" + nl, convert.kmllinetomif(Sample));
+            Assert.Equal(convert.miffilehead + "Region  1 " + nl + "  4" + nl + "115 28" + nl + "115.1 28" + nl + "115.1 28.1" + nl + "115 28" + nl
+                + "    Pen (3,2,2105599)" + nl + "    Brush (2,16728128,16777215)" + nl, new KML转换类().kmllinearringtomif(ring));
+        }
+
+        /// <summary>
+        /// A conversion run twice on the same converter, after the others, gives what it gives on
+        /// a new one.
+        /// </summary>
+        [Fact]
+        public void RepeatedConversionsStartEmpty()
+        {
+            Func<KML转换类, string>[] conversions = { c => c.kmlpointtoline(Sample), c => c.kmlpointtoLinearRing(Sample), c => c.kmlpointtomanyline(Sample),
+                c => c.kmlpointtomif(Sample), c => c.kmlpointto3D(Sample, "m.dae"), c => c.kmllinetopoint(Sample), c => c.kmllinearringtopoint(Sample),
+                c => c.kmllinetomif(Sample), c => c.kmllinearringtomif(Sample), c => c.kmllinetomanylines(Sample) };
+            KML转换类 used = new KML转换类();
+            foreach (Func<KML转换类, string> convert in conversions)
+            {
+                convert(used);
+                Assert.Equal(convert(new KML转换类()), convert(used));
+            }
+        }
+
+        /// <summary>
+        /// An empty cell in a text column is exported as an empty cell.
+        /// </summary>
+        [Fact]
+        public void GridWithEmptyTextCellToExcel()
+        {
+            DataGridView grid = new DataGridView();
+            grid.Columns.Add("名称", "名称");
+            grid.Columns[0].CellTemplate.ValueType = typeof(string); // a text cell's type in .NET Framework; Mono gives object
+            grid.Rows.Add(new object[] { null });
+            Assert.True(new KML转换类().ExportDataGridview(grid, false));
         }
 
         static string[] Coordinates(string kml)
