@@ -17,7 +17,7 @@ namespace WindowsApplication1
         public string mif1;
         public string mif2;
         public string mif3;
-        Excel.Application excel1 = new Excel.ApplicationClass();
+        Excel.Application excel1;
         string cell, descriptiontxt;
         int number;
         public string linepointclect;
@@ -319,12 +319,13 @@ namespace WindowsApplication1
 
         }
         /// <summary>
-        /// This writes to the shared excel1 field rather than a new instance. i is the 1-based
-        /// sheet row, and columns 1 to 4 take the name, longitude, latitude and altitude.
+        /// This writes to the shared excel1 field rather than a new instance; the first call starts
+        /// it. i is the 1-based sheet row, and columns 1 to 4 take the name, longitude, latitude
+        /// and altitude.
         /// </summary>
         public void pointtoexcel(int i,string name,string longtitude,string latitude,string atitude)
         {
-            
+            if (excel1 == null) excel1 = new Excel.ApplicationClass();
             excel1.Visible = true;
             excel1.Cells[i, 1] = name;
             excel1.Cells[i, 2] = longtitude;
@@ -683,7 +684,7 @@ namespace WindowsApplication1
                 string line = linearray[i].ToString() + " " + linearray[i + 1].ToString();
                 // The "yellow4" style is not in kmlmanylinehead; the caller must supply it, as
                 // kmllinetomanylines does with cr.yellow4linestyle.
-                lineclect += creatline1.creatsimpleline("", "fff", "yellow4", line);
+                lineclect += creatline1.creatsimpleline("", "fff", "#yellow4", line);
 
             }
             
@@ -1195,7 +1196,6 @@ namespace WindowsApplication1
         {
             ACCESS连接类.ConnDbForAcccess cmd = new ACCESS连接类.ConnDbForAcccess(accessname);
             number1 = cmd.ReturnSqlResultCount("select * from 线数据") + 1;
-            Excel.Application excel1 = new Excel.ApplicationClass();
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -1246,7 +1246,6 @@ namespace WindowsApplication1
             ACCESS连接类.ConnDbForAcccess cmd = new ACCESS连接类.ConnDbForAcccess(accessname);
             number1 = cmd.ReturnSqlResultCount("select * from 面数据") + 1;
             
-            Excel.Application excel1 = new Excel.ApplicationClass();
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;

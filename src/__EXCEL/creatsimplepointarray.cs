@@ -229,7 +229,7 @@ public string pointandlineend = "</Folder></Document></kml>";
                 
                public  string yellow4linestyle = "<Style id=\"sh_ylw-pushpin\"><IconStyle><scale>1.3</scale><Icon><href>http://maps.google.com/mapfiles/kml/pushpin/ylw-pushpin.png</href></Icon><hotSpot x=\"20\" y=\"2\" xunits=\"pixels\" yunits=\"pixels\"/></IconStyle><LineStyle><color>ff00ffff</color><width>4</width></LineStyle></Style>" +
                "<Style id=\"sn_ylw-pushpin\"><IconStyle><scale>1.1</scale><Icon><href>http://maps.google.com/mapfiles/kml/pushpin/ylw-pushpin.png</href></Icon><hotSpot x=\"20\" y=\"2\" xunits=\"pixels\" yunits=\"pixels\"/></IconStyle><LineStyle><color>ff00ffff</color><width>4</width></LineStyle></Style>" +
-                "<StyleMap id=\"yellow4\"><Pair><key>normal</key><styleUrl>#sn_ylw-pushpin</styleUrl></Pair><Pair><key>highlight</key><styleUrl>yellow4</styleUrl></Pair></StyleMap>";
+                "<StyleMap id=\"yellow4\"><Pair><key>normal</key><styleUrl>#sn_ylw-pushpin</styleUrl></Pair><Pair><key>highlight</key><styleUrl>#sh_ylw-pushpin</styleUrl></Pair></StyleMap>";
     /// <summary>
     /// This header opens a Folder under an earlier KML namespace, with list icons taken from local
     /// file paths, and leaves the Folder and kml open.

@@ -251,7 +251,7 @@ namespace 大奇地图
             newStyle.Id = "randomColorIcon";
             newStyle.Polygon = new PolygonStyle();
             newStyle.Polygon.ColorMode = ColorMode.Normal;
-            newStyle.Polygon.Color = new Color32(r, g, b,alpha);
+            newStyle.Polygon.Color = new Color32(alpha, b, g, r);
 
             doc.AddStyle(newStyle);
 
