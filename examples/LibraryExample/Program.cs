@@ -17,7 +17,7 @@ namespace LibraryExample
             string kml = File.ReadAllText(args[0]);
             WindowsApplication1.KML转换类 convert = new WindowsApplication1.KML转换类();
             Console.WriteLine("points: " + convert.numberofpoint(kml) + ", lines: " + convert.numberofline(kml));
-            Console.WriteLine("MIF of the last point:" + Environment.NewLine + convert.kmlpointtomif(kml));
+            Console.WriteLine("MIF of the points:" + Environment.NewLine + convert.kmlpointtomif(kml));
             Console.WriteLine("points as one line: " + convert.kmlpointtoline(kml));
 
             大奇地图.linebuffer buffer = new 大奇地图.linebuffer(kml);

@@ -1196,6 +1196,7 @@ namespace WindowsApplication1
         {
             ACCESS连接类.ConnDbForAcccess cmd = new ACCESS连接类.ConnDbForAcccess(accessname);
             number1 = cmd.ReturnSqlResultCount("select * from 线数据") + 1;
+            Excel.Application excel1 = new Excel.ApplicationClass();
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -1239,6 +1240,7 @@ namespace WindowsApplication1
 
                 }
             }
+            excel1.Quit();
 
         }
         public void kmllinearringtoaccess(string kmltext, string accessname)
@@ -1246,6 +1248,7 @@ namespace WindowsApplication1
             ACCESS连接类.ConnDbForAcccess cmd = new ACCESS连接类.ConnDbForAcccess(accessname);
             number1 = cmd.ReturnSqlResultCount("select * from 面数据") + 1;
             
+            Excel.Application excel1 = new Excel.ApplicationClass();
             Regex rgPlacemark = new Regex(@"<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
             MatchCollection MatchPlacemark = rgPlacemark.Matches(kmltext);
             string matchtxt;
@@ -1287,6 +1290,7 @@ namespace WindowsApplication1
 
                 }
             }
+            excel1.Quit();
         }
 
         //***********************KML线段线面转换为Excel数据格式
