@@ -275,8 +275,8 @@ namespace WindowsFormsApplication1
         }
 
         /// <summary>
-        /// Writes 16 columns into 点数据. The description, column 3, is sent as a byte parameter
-        /// instead of a text literal.
+        /// Writes the 18 point columns into 点数据. The description, column 3, is sent as a byte
+        /// parameter instead of a text literal.
         /// </summary>
         public void pointdatatabletoaccess(DataTable dt, string accessdbpath)
         {
@@ -291,26 +291,31 @@ namespace WindowsFormsApplication1
                     // desTextByte appears here as a bare name inside the SQL text, not as a value.
                     // The only value supplied for it is the parameter added below.
                     string values = "'" + escapesql(row[0].ToString()) + "','" + escapesql(row[1].ToString()) + "','" + escapesql(row[2].ToString()) + "',desTextByte";
-                    // Columns 4 to 15 fill the last twelve names of the column list in order, so 3
-                    // + 1 + 12 = 16 values for 16 names.
-                    for (int i = 4; i < 16; i++)
+                    // Columns 4 to 17 fill the last fourteen names of the column list in order, so
+                    // 3 + 1 + 14 = 18 values for 18 names.
+                    for (int i = 4; i < 18; i++)
                     {
                         values += ",'" + escapesql(row[i].ToString()) + "'";
                     }
-                    cmd.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标大小,高亮图标链接) values(" + values + ")";
-                    desTextByte = Encoding.ASCII.GetBytes(row[3].ToString());
+                    cmd.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标颜色,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标颜色,高亮图标大小,高亮图标链接) values(" + values + ")";
+                    // Jet stores text as UTF-16, so the bytes are UTF-16 too.
+                    desTextByte = Encoding.Unicode.GetBytes(row[3].ToString());
+                    cmd.Parameters.Clear();
                     cmd.Parameters.AddWithValue("desTextByte", desTextByte);
-                    // A failing row is dropped without notice, and the loop goes on with the next
-                    // row.
+                    // A failing row shows its error and ends the import, so "ok" is not shown.
                     try
                     {
                         cmd.ExecuteNonQuery();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
+                        connection.Close();
+                        return;
                     }
                 }
             }
+            connection.Close();
             MessageBox.Show("ok");
         }
 
@@ -326,11 +331,9 @@ namespace WindowsFormsApplication1
         /// </summary>
         public void openkmlorkmzfile()
         {
+            openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                // The filter is set after the dialog has closed, so it only takes effect the next
-                // time the dialog opens.
-                openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
                 // The cache database is named after the chosen file including its extension.
                 // "a.kml" maps to 已经导入的数据库\a.kml.mdb and "a.kmz" to a.kmz.mdb, so the two are
                 // cached separately.
@@ -406,6 +409,7 @@ namespace WindowsFormsApplication1
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.ToString());
+                            return;
                         }
                     }
                     else
@@ -451,8 +455,8 @@ namespace WindowsFormsApplication1
                         MessageBox.Show("完成,缩放地图可以看到导入的数据");
                     }
                 }
-                // Runs after every branch above, so ldt must hold all three tables at this point,
-                // and buggis must be set before this form is used.
+                // Runs after every branch above but a failed cache load, so ldt must hold all three
+                // tables at this point, and buggis must be set before this form is used.
                 buggis.datatabletopoint(this.ldt[0]);
                 buggis.datatabletopline(this.ldt[1]);
                 buggis.datatabletopolygon(this.ldt[2]);
@@ -462,7 +466,7 @@ namespace WindowsFormsApplication1
         {}
         /// <summary>
         /// Same import as openkmlorkmzfile, but it reuses the cache without asking and returns ldt.
-        /// In the cached case the grids are filled from the database, and ldt is not touched.
+        /// In the cached case the grids and ldt are filled from the database.
         /// </summary>
         public List<DataTable> openkmlorkmz()
         {
@@ -517,6 +521,7 @@ namespace WindowsFormsApplication1
                         dataGridView1.DataSource = AD.SelectToDataTable("select * from 点数据");
                         dataGridView3.DataSource = AD.SelectToDataTable("select * from 多边形数据");
                         dataGridView2.DataSource = AD.SelectToDataTable("select * from 线数据");
+                        ldt = new List<DataTable> { (DataTable)dataGridView1.DataSource, (DataTable)dataGridView2.DataSource, (DataTable)dataGridView3.DataSource };
                         MessageBox.Show("完成");
                     }
                     catch
@@ -586,12 +591,12 @@ namespace WindowsFormsApplication1
                 }
                 else
                 {
-                    GeApp.OpenKmlFile(openFileDialog1.FileName, 1); 
                     currentdatabase = Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + Path.GetFileName(openFileDialog1.FileName) + ".mdb";
                     AccessDb.AccessDbClass AD = new AccessDb.AccessDbClass(currentdatabase);
                     dataGridView1.DataSource = AD.SelectToDataTable("select * from 点数据");
                     dataGridView3.DataSource = AD.SelectToDataTable("select * from 多边形数据");
                     dataGridView2.DataSource = AD.SelectToDataTable("select * from 线数据");
+                    ldt = new List<DataTable> { (DataTable)dataGridView1.DataSource, (DataTable)dataGridView2.DataSource, (DataTable)dataGridView3.DataSource };
                     MessageBox.Show("完成");
                 }
                
@@ -764,6 +769,7 @@ namespace WindowsFormsApplication1
         {
             
             DataTable dt = (DataTable)dataGridView3.DataSource;
+            if (e.RowIndex < 0 || e.RowIndex >= dt.Rows.Count) return;
             DataTable tempdt = new DataTable();
             // Copy followed by Clear keeps the columns and drops the rows.
             tempdt = dt.Copy();
@@ -937,10 +943,10 @@ namespace WindowsFormsApplication1
                     }
                 }
                 string startColumn = "A";
-                int prefix = srcDataTable.Columns.Count / 26;
+                int prefix = (srcDataTable.Columns.Count - 1) / 26;
                 // Builds the last column letter from the column count, with at most two letters.
                 // For 5 columns prefix is 0 and the letter is 65+5-1, 'E'. For 30 columns prefix
-                // is 1, which gives 'A' followed by 65+30-26-1, 'D', so "AD".
+                // is 1, which gives 'A' followed by 65+30-26-1, 'D', so "AD"; 26 gives "Z", 52 "AZ".
                 string endColumn = (prefix == 0 ? "" : ((char)(65 + (prefix - 1))).ToString()) + ((char)(65 + srcDataTable.Columns.Count - prefix * 26 - 1)).ToString();
                 // The range covers the header row plus every data row. For example, 100 data rows
                 // give A1 to the end column on row 101, matching the dimensions of data.
@@ -1054,6 +1060,7 @@ namespace WindowsFormsApplication1
                 Application.DoEvents();
             }
             int res_colCount = dt.Columns.Count;
+            bool saved = true;
             try
             {
 
@@ -1062,7 +1069,7 @@ namespace WindowsFormsApplication1
                 xBk.Saved = true;
                 xBk.SaveCopyAs(AbosultedFilePath);
             }
-            catch { }
+            catch { saved = false; }
             xBk.Close(Type.Missing, Type.Missing, Type.Missing);
             if (excel != null)
             {
@@ -1096,7 +1103,7 @@ namespace WindowsFormsApplication1
             {
                 ps[id].Kill();
             }
-            return true;
+            return saved;
         }
 
         #region kml格式转化为excel格式
@@ -1212,6 +1219,8 @@ namespace WindowsFormsApplication1
                 catch (Exception ex)
                 {
                     MessageBox.Show("导出文件时出错,文件可能正被打开！\n" + ex.Message);
+                    xlApp.Quit();
+                    return;
                 }
             }
             xlApp.Quit();
@@ -1294,7 +1303,8 @@ namespace WindowsFormsApplication1
                     DataTable dttemp = dt.Clone();
                     for (int i = 0; i < dr.Length; i++)
                         dttemp.ImportRow(dr[i]);
-                    dttemp.Rows.Add();
+                    if (dr.Length != 0)
+                        dttemp.Rows.Add();
                     fsr.dataGridView2.DataSource = dttemp;
                 }
                 if (fsr.dataGridView2.Rows.Count != 0)
@@ -1464,6 +1474,7 @@ namespace WindowsFormsApplication1
         {
             GeApp = new ApplicationGEClass();
             DataTable dt = (DataTable)dataGridView1.DataSource;
+            if (e.RowIndex < 0 || e.RowIndex >= dt.Rows.Count) return;
             DataTable tempdt = new DataTable();
             tempdt = dt.Copy();
             tempdt.Clear();
@@ -1483,6 +1494,7 @@ namespace WindowsFormsApplication1
         {
             GeApp = new ApplicationGEClass();
             DataTable dt = (DataTable)dataGridView2.DataSource;
+            if (e.RowIndex < 0 || e.RowIndex >= dt.Rows.Count) return;
             DataTable tempdt = new DataTable();
             tempdt = dt.Copy();
             tempdt.Clear();
@@ -1520,11 +1532,12 @@ namespace WindowsFormsApplication1
 
         private void kml定位查询工具ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new 数据导入查询分析();
+            new 数据导入查询分析 { buggis = buggis }.Show();
         }
 
         private void 查询点ToolStripMenuItem_Click(object sender, EventArgs e)
         {//转点设置部分
+            if (currentdatabase == null) { MessageBox.Show("还没有导入要查询的点数据"); return; }
             string[] dt = GetTableColumn(currentdatabase, "点数据", string.Empty);
            GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                     {
@@ -1543,6 +1556,7 @@ namespace WindowsFormsApplication1
 
         private void 查询线ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null) { MessageBox.Show("还没有导入要查询的线数据"); return; }
             string[] dt = GetTableColumn(currentdatabase, "线数据", string.Empty);
             GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                     {
@@ -1560,6 +1574,7 @@ namespace WindowsFormsApplication1
 
         private void 查询多边形ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (currentdatabase == null) { MessageBox.Show("还没有导入要查询的面数据"); return; }
             string[] dt = GetTableColumn(currentdatabase, "多边形数据", string.Empty);
             GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                       {
@@ -1610,7 +1625,8 @@ namespace WindowsFormsApplication1
         /// </summary>
         private void listBox1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (MessageBox.Show("是否打开当前数据库") == DialogResult.OK)
+            if (listBox1.SelectedValue == null) return;
+            if (MessageBox.Show("是否打开当前数据库", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 currentdatabase = listBox1.SelectedValue.ToString();
                 AccessDb.AccessDbClass AD = new AccessDb.AccessDbClass(currentdatabase);
@@ -1635,6 +1651,7 @@ namespace WindowsFormsApplication1
 
         private void 导出面到地图ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
             buggis.datatabletopoint(this.ldt[0]);
         }
 
@@ -1647,11 +1664,13 @@ namespace WindowsFormsApplication1
 
         private void 导出线到地图ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
             buggis.datatabletopline(this.ldt[1]);
         }
 
         private void 导出面到地图ToolStripMenuItem1_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
             buggis.datatabletopolygon(this.ldt[2]);
         }
 
