@@ -48,11 +48,11 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询.OutDataToExcel with 52 columns (A to AZ) and 3 rows: the .xls holds
-        /// the header row and every cell.
+        /// OutDataToExcel of kml转access数据库查询 and 数据导入查询分析 with 52 columns (A to AZ) and 3
+        /// rows: the .xls holds the header row and every cell.
         /// </summary>
         [Fact]
-        public void Kml转access数据库查询OutDataToExcelWritesColumnsAToAZ()
+        public void OutDataToExcelWritesColumnsAToAZ()
         {
             System.Data.DataTable table = new System.Data.DataTable();
             for (int c = 0; c < 52; c++)
@@ -64,16 +64,19 @@ namespace KmlTool.Tests
                 table.Rows.Add(table.Columns.Cast<System.Data.DataColumn>().Select(c => r + c.ColumnName).ToArray());
             }
             string xls = Path.Combine(dir, "宽.xls");
-            kml转access数据库查询.OutDataToExcel(table, xls);
-            ISheet sheet;
-            using (FileStream stream = File.OpenRead(xls))
+            foreach (Action<System.Data.DataTable, string> export in new Action<System.Data.DataTable, string>[] { kml转access数据库查询.OutDataToExcel, 数据导入查询分析.OutDataToExcel })
             {
-                sheet = new HSSFWorkbook(stream).GetSheetAt(0);
-            }
-            Assert.Equal(3, sheet.LastRowNum);
-            for (int c = 0; c < 52; c++)
-            {
-                Assert.Equal(new[] { "列" + c, "0列" + c, "1列" + c, "2列" + c }, Enumerable.Range(0, 4).Select(r => Text(sheet, r, c)));
+                export(table, xls);
+                ISheet sheet;
+                using (FileStream stream = File.OpenRead(xls))
+                {
+                    sheet = new HSSFWorkbook(stream).GetSheetAt(0);
+                }
+                Assert.Equal(3, sheet.LastRowNum);
+                for (int c = 0; c < 52; c++)
+                {
+                    Assert.Equal(new[] { "列" + c, "0列" + c, "1列" + c, "2列" + c }, Enumerable.Range(0, 4).Select(r => Text(sheet, r, c)));
+                }
             }
         }
 

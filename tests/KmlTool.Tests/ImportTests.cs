@@ -151,19 +151,22 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询: double-clicking the database list before 刷新 (nothing listed) asks
-        /// nothing and changes nothing.
+        /// kml转access数据库查询 and 数据导入查询分析: double-clicking the database list before 刷新
+        /// (nothing listed) asks nothing and changes nothing.
         /// </summary>
         [Fact]
         public void DoubleClickingTheEmptyDatabaseListDoesNothing()
         {
-            Form tool = Tools()[2];
-            using (User user = new User())
+            Form[] three = Tools();
+            foreach (Form tool in new[] { three[2], three[0] })
             {
-                tool.GetType().GetMethod("listBox1_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool, new object[] { null, null });
-                Assert.Empty(user.Messages);
+                using (User user = new User())
+                {
+                    tool.GetType().GetMethod("listBox1_MouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool, new object[] { null, null });
+                    Assert.Empty(user.Messages);
+                }
+                Assert.All(Grids(tool), t => Assert.Null(t));
             }
-            Assert.All(Grids(tool), t => Assert.Null(t));
         }
 
         /// <summary>
@@ -183,15 +186,16 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// The two-argument point import of kml转access数据库查询 and dataImport writes each imported
-        /// point row into 点数据 of a copy of 经纬度数据.mdb: read back, the 18 columns hold the row's
-        /// values, the Chinese description (松材线虫 严重) included.
+        /// The two-argument point import of each tool writes each imported point row into 点数据 of
+        /// a copy of 经纬度数据.mdb: read back, the 18 columns hold the row's values, the Chinese
+        /// description (松材线虫 严重) included. Into a database without 点数据 it shows the insert's
+        /// error instead of "ok".
         /// </summary>
         [Fact]
         public void TwoArgumentPointImportStoresTheRowsAsTheyAre()
         {
             Form[] three = Tools();
-            foreach (Form tool in new[] { three[2], three[1] })
+            foreach (Form tool in new[] { three[2], three[1], three[0] })
             {
                 User.Import(tool, sample);
                 string mdb = Path.Combine(temp, "点.mdb");
@@ -203,6 +207,12 @@ namespace KmlTool.Tests
                 }
                 DataTable stored = new AccessDb.AccessDbClass(mdb).SelectToDataTable("select * from 点数据");
                 Assert.Equal(Rows(Grids(tool)[0].DefaultView.ToTable(false, stored.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray())), Rows(stored));
+                File.Copy(Path.Combine(dir, "经纬度数据库.mdb"), mdb, true);
+                using (User user = new User())
+                {
+                    tool.GetType().GetMethod("pointdatatabletoaccess", new[] { typeof(DataTable), typeof(string) }).Invoke(tool, new object[] { Grids(tool)[0], mdb });
+                    Assert.NotEqual("ok", user.Messages.Single());
+                }
             }
         }
 
@@ -289,25 +299,31 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// dataImport with 样例.kml in the cache: openkmlorkmz returns the cached tables. When the
-        /// cached database holds no tables, 打开kml或kmz's Yes shows the error and stops there.
+        /// dataImport and 数据导入查询分析 with 样例.kml in the cache: openkmlorkmz returns the cached
+        /// tables. When the cached database holds no tables, 打开kml或kmz's Yes shows the error and
+        /// stops there.
         /// </summary>
         [Fact]
-        public void DataImportCachedOpenReturnsTheCachedTablesOrStops()
+        public void CachedOpenReturnsTheCachedTablesOrStops()
         {
             Form[] three = Tools();
-            User.Import(three[0], sample);
-            dataImport tool = (dataImport)three[1];
-            List<DataTable> ldt;
-            using (new User(sample))
+            User.Import(three[2], sample);
+            Form[] two = { three[1], three[0] };
+            foreach (Form tool in two)
             {
-                ldt = tool.openkmlorkmz();
+                using (new User(sample))
+                {
+                    List<DataTable> ldt = (List<DataTable>)tool.GetType().GetMethod("openkmlorkmz").Invoke(tool, null);
+                    Assert.Equal(new[] { 2, 1, 1 }, ldt.Select(t => t.Rows.Count));
+                }
             }
-            Assert.Equal(new[] { 2, 1, 1 }, ldt.Select(t => t.Rows.Count));
             File.WriteAllBytes(Path.Combine(dir, "已经导入的数据库", "样例.kml.mdb"), new byte[0]);
-            List<string> messages = User.Import(tool, sample, "Yes");
-            Assert.Equal(2, messages.Count);
-            Assert.Contains("点数据", messages[1]);
+            foreach (Form tool in two)
+            {
+                List<string> messages = User.Import(tool, sample, "Yes");
+                Assert.Equal(2, messages.Count);
+                Assert.Contains("点数据", messages[1]);
+            }
         }
 
         /// <summary>

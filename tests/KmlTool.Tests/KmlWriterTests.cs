@@ -133,6 +133,32 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// 数据导入查询分析: double-clicking a grid's column header (row -1) or its new-row line writes
+        /// nothing and hands nothing to Google Earth.
+        /// </summary>
+        [Fact]
+        public void 数据导入查询分析HeaderAndNewRowDoubleClicksAreIgnored()
+        {
+            using (数据导入查询分析 tool = Sample.Imported(new 数据导入查询分析()))
+            {
+                tool.tempkml = kml;
+                Assert.Equal("", Sample.Earth(() =>
+                {
+                    foreach (int row in new[] { -1, tool.ldt[0].Rows.Count })
+                    {
+                        Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                    }
+                    foreach (int row in new[] { -1, tool.ldt[1].Rows.Count })
+                    {
+                        Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
+                        Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
+                    }
+                }));
+                Assert.False(File.Exists(kml));
+            }
+        }
+
+        /// <summary>
         /// Empty 正常图标颜色 and 正常图标链接 cells take 转点设置.ini's values; the ini's icon, a path
         /// beside the ini, is packed into the .kmz.
         /// </summary>

@@ -92,6 +92,22 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
+        /// 数据导入查询分析's 导入数据到地图 items before any import say so and draw nothing.
+        /// </summary>
+        [Fact]
+        public void DrawItemsBeforeAnImportSayNothingIsImported()
+        {
+            数据导入查询分析 tool = new 数据导入查询分析 { buggis = map };
+            tool.Show();
+            using (User user = new User())
+            {
+                Click(tool, "导出面到地图ToolStripMenuItem", "导出线到地图ToolStripMenuItem", "导出面到地图ToolStripMenuItem1");
+                Assert.Equal(new[] { "还没有导入数据呢", "还没有导入数据呢", "还没有导入数据呢" }, user.Messages);
+            }
+            Assert.Empty(map.importKmlPointOverlay.Markers);
+        }
+
+        /// <summary>
         /// dataImport's 导入数据到地图 items pass false: after an import drawn in GCJ-02 they draw the
         /// points, the line and the polygon again at their WGS-84 places.
         /// </summary>

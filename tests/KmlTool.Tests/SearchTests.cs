@@ -188,25 +188,26 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// The 逻辑查询 menu of kml转access数据库查询 and dataImport before any import: each item says its
-        /// kind of data is not imported yet and opens no query window.
+        /// The 逻辑查询 menu of each tool before any import: each item says its kind of data is not
+        /// imported yet and opens no query window.
         /// </summary>
         [Fact]
         public void QueryMenuBeforeAnImportSaysNothingIsImported()
         {
             using (kml转access数据库查询 query = new kml转access数据库查询())
             using (dataImport import = new dataImport())
+            using (数据导入查询分析 analysis = new 数据导入查询分析())
             using (User user = new User())
             {
                 string[] said = { "还没有导入要查询的点数据", "还没有导入要查询的线数据", "还没有导入要查询的面数据" };
-                foreach (Form tool in new Form[] { query, import })
+                foreach (Form tool in new Form[] { query, import, analysis })
                 {
                     foreach (string item in new[] { "查询点", "查询线", "查询多边形" })
                     {
                         Sample.Call(tool, item + "ToolStripMenuItem_Click", null, EventArgs.Empty);
                     }
                 }
-                Assert.Equal(said.Concat(said), user.Messages);
+                Assert.Equal(said.Concat(said).Concat(said), user.Messages);
                 Assert.Empty(User.Open<CreateSQL>());
             }
         }
