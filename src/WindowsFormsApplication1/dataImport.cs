@@ -1030,6 +1030,7 @@ namespace WindowsFormsApplication1
 
         private void listBox1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
+            if (listBox1.SelectedValue == null) return;
             if (MessageBox.Show("是否打开当前数据库", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 currentdatabase = listBox1.SelectedValue.ToString();
@@ -1677,17 +1678,20 @@ namespace WindowsFormsApplication1
         /// </summary>
         private void 导出面到地图ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
             
             buggis.datatabletopoint(ldt[0],false,buggis.importKmlPointOverlay);
         }
 
         private void 导出线到地图ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
           buggis.datatabletopline(ldt[1],false, buggis.importKmlLineOverlay);
         }
 
         private void 导出面到地图ToolStripMenuItem1_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
             buggis.datatabletopolygon(ldt[2],false, buggis.importKmlPolygonOverlay);
         }
 

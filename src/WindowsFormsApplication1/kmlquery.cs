@@ -1741,6 +1741,7 @@ namespace WindowsFormsApplication1
 
         private void 导出面到地图ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (ldt.Count == 0) { MessageBox.Show("还没有导入数据呢"); return; }
             // ldt[0] is the point table in every path that fills ldt.
             buggis.datatabletopoint(ldt[0]);
         }

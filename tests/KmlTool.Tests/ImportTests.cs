@@ -151,14 +151,14 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询 and 数据导入查询分析: double-clicking the database list before 刷新
-        /// (nothing listed) asks nothing and changes nothing.
+        /// Each tool: double-clicking the database list before 刷新 (nothing listed) asks nothing and
+        /// changes nothing.
         /// </summary>
         [Fact]
         public void DoubleClickingTheEmptyDatabaseListDoesNothing()
         {
             Form[] three = Tools();
-            foreach (Form tool in new[] { three[2], three[0] })
+            foreach (Form tool in new[] { three[2], three[0], three[1] })
             {
                 using (User user = new User())
                 {

@@ -92,17 +92,18 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// 数据导入查询分析's 导入数据到地图 items before any import say so and draw nothing.
+        /// Each tool's 导入数据到地图 items before any import say so and draw nothing.
         /// </summary>
         [Fact]
         public void DrawItemsBeforeAnImportSayNothingIsImported()
         {
-            数据导入查询分析 tool = new 数据导入查询分析 { buggis = map };
-            tool.Show();
+            string[] three = { "导出面到地图ToolStripMenuItem", "导出线到地图ToolStripMenuItem", "导出面到地图ToolStripMenuItem1" };
             using (User user = new User())
             {
-                Click(tool, "导出面到地图ToolStripMenuItem", "导出线到地图ToolStripMenuItem", "导出面到地图ToolStripMenuItem1");
-                Assert.Equal(new[] { "还没有导入数据呢", "还没有导入数据呢", "还没有导入数据呢" }, user.Messages);
+                Click(new 数据导入查询分析 { buggis = map }, three);
+                Click(new dataImport { buggis = map }, three);
+                Click(new kml转access数据库查询 { buggis = map }, three[0]);
+                Assert.Equal(Enumerable.Repeat("还没有导入数据呢", 7), user.Messages);
             }
             Assert.Empty(map.importKmlPointOverlay.Markers);
         }
