@@ -170,19 +170,23 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询's 文件 → 打开kml或kmz imports on the window's own thread: the grids are
-        /// filled when the menu item's click returns.
+        /// 文件 → 打开kml或kmz in dataImport and kml转access数据库查询 (which reuses the cache silently)
+        /// imports on the window's own thread: when the menu item's click returns, 完成 has been
+        /// shown and the grids are filled.
         /// </summary>
         [Fact]
         public void OpenMenuImportsBeforeItReturns()
         {
-            Form tool = Tools()[2];
-            using (User user = new User(sample))
+            Form[] three = Tools();
+            foreach (Form tool in new[] { three[1], three[2] })
             {
-                User.Field<ToolStripMenuItem>(tool, "打开kml或kmzToolStripMenuItem").PerformClick();
-                Assert.Equal(new[] { "完成" }, user.Messages);
+                using (User user = new User(sample))
+                {
+                    User.Field<ToolStripMenuItem>(tool, "打开kml或kmzToolStripMenuItem").PerformClick();
+                    Assert.Equal(new[] { "完成" }, user.Messages);
+                }
+                Assert.Equal(new[] { 2, 1, 1 }, Grids(tool).Select(x => x.Rows.Count));
             }
-            Assert.Equal(new[] { 2, 1, 1 }, Grids(tool).Select(x => x.Rows.Count));
         }
 
         /// <summary>
@@ -258,22 +262,6 @@ namespace KmlTool.Tests
             Assert.Equal(new[] { "缓存中有同名文件，是否直接导入?否则删除缓存后导入数据", "完成,缩放地图可以看到导入的数据" }, User.Import(three[0], kml, "No"));
             Assert.Equal("新点", Grids(three[0])[0].Rows.Cast<DataRow>().Single()["名称"]);
             Assert.Equal("新点", Cached("重复.kml", "点数据").Rows.Cast<DataRow>().Single()["名称"]);
-        }
-
-        /// <summary>
-        /// dataImport's 文件 → 打开kml或kmz imports on the window's own thread: when the click
-        /// returns, 完成 has been shown and the grids are filled.
-        /// </summary>
-        [Fact]
-        public void DataImportOpenMenuImportsBeforeTheClickReturns()
-        {
-            Form tool = Tools()[1];
-            using (User user = new User(sample))
-            {
-                User.Field<ToolStripMenuItem>(tool, "打开kml或kmzToolStripMenuItem").PerformClick();
-                Assert.Equal(new[] { "完成" }, user.Messages);
-            }
-            Assert.Equal(new[] { 2, 1, 1 }, Grids(tool).Select(x => x.Rows.Count));
         }
 
         [DllImport("libc", SetLastError = true)]

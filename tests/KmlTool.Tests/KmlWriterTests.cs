@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -56,26 +57,6 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// kml转access数据库查询: a double-click on a grid's column header (row -1) writes nothing and
-        /// hands nothing to Google Earth.
-        /// </summary>
-        [Fact]
-        public void HeaderDoubleClickDoesNothing()
-        {
-            using (kml转access数据库查询 tool = Sample.Imported(new kml转access数据库查询()))
-            {
-                tool.tempkml = kml;
-                Assert.Equal("", Sample.Earth(() =>
-                {
-                    Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
-                    Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, -1));
-                    Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, -1));
-                }));
-                Assert.False(File.Exists(kml));
-            }
-        }
-
-        /// <summary>
         /// 数据导入查询分析, line row: name, all vertices and the line style.
         /// </summary>
         [Fact]
@@ -110,51 +91,32 @@ namespace KmlTool.Tests
         }
 
         /// <summary>
-        /// dataImport: double-clicking a grid's column header (row -1) or its new-row line writes
-        /// nothing and throws nothing.
+        /// Each tool: double-clicking a grid's column header (row -1) or its new-row line writes
+        /// nothing and hands nothing to Google Earth.
         /// </summary>
         [Fact]
         public void HeaderAndNewRowDoubleClicksAreIgnored()
         {
-            using (dataImport tool = Sample.Imported(new dataImport()))
+            foreach (Form made in new Form[] { new kml转access数据库查询(), new dataImport(), new 数据导入查询分析() })
             {
-                tool.tempkml = kml;
-                foreach (int row in new[] { -1, tool.ldt[0].Rows.Count })
+                using (Form tool = Sample.Imported(made))
                 {
-                    Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
-                }
-                foreach (int row in new[] { -1, tool.ldt[1].Rows.Count })
-                {
-                    Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
-                    Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
-                }
-                Assert.False(File.Exists(kml));
-            }
-        }
-
-        /// <summary>
-        /// 数据导入查询分析: double-clicking a grid's column header (row -1) or its new-row line writes
-        /// nothing and hands nothing to Google Earth.
-        /// </summary>
-        [Fact]
-        public void 数据导入查询分析HeaderAndNewRowDoubleClicksAreIgnored()
-        {
-            using (数据导入查询分析 tool = Sample.Imported(new 数据导入查询分析()))
-            {
-                tool.tempkml = kml;
-                Assert.Equal("", Sample.Earth(() =>
-                {
-                    foreach (int row in new[] { -1, tool.ldt[0].Rows.Count })
+                    tool.GetType().GetField("tempkml").SetValue(tool, kml);
+                    List<DataTable> ldt = User.Field<List<DataTable>>(tool, "ldt");
+                    Assert.Equal("", Sample.Earth(() =>
                     {
-                        Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
-                    }
-                    foreach (int row in new[] { -1, tool.ldt[1].Rows.Count })
-                    {
-                        Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
-                        Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
-                    }
-                }));
-                Assert.False(File.Exists(kml));
+                        foreach (int row in new[] { -1, ldt[0].Rows.Count })
+                        {
+                            Sample.Call(tool, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                        }
+                        foreach (int row in new[] { -1, ldt[1].Rows.Count })
+                        {
+                            Sample.Call(tool, "dataGridView2_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
+                            Sample.Call(tool, "dataGridView3_CellDoubleClick", null, new DataGridViewCellEventArgs(0, row));
+                        }
+                    }));
+                    Assert.False(File.Exists(kml));
+                }
             }
         }
 

@@ -27,7 +27,7 @@ namespace KmlTool.Tests
         {
             File.Delete(Db);
             林业病虫害地理信息系统 map = new 林业病虫害地理信息系统();
-            typeof(T).GetField("buggis").SetValue(tool, map);
+            tool.GetType().GetField("buggis").SetValue(tool, map);
             tool.Disposed += delegate
             {
                 map.Dispose();
