@@ -1,5 +1,5 @@
 // Stand-in for SharpKml, the KML object model and serializer. It holds only the members that
-// src/____/linebuffer.cs (BufferPolygotokml) calls; System.Xml's XmlWriter writes the KML 2.2.
+// src/大奇地图/linebuffer.cs (BufferPolygotokml) calls; System.Xml's XmlWriter writes the KML 2.2.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
