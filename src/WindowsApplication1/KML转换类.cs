@@ -18,25 +18,24 @@ namespace WindowsApplication1
         public string mif2;
         public string mif3;
         Excel.Application excel1;
-        string cell, descriptiontxt;
+        string nametxt, descriptiontxt;
         int number;
         public string linepointclect;
         public void OutputExcel1(System.Data.DataView dv, string str)
         {
-            Excel.Application m_xlApp;
             // Headers go in row 4 and data starts in row 5. m_nCol is incremented before each
             // write, so the first column used is column 2.
             int m_nRow = 4;
             int m_nCol = 1;            
-              m_xlApp = new Excel.Application();
-              Excel._Worksheet m_xlSheet = (Excel._Worksheet)(((Excel._Workbook)(((Excel._Application)m_xlApp).Workbooks.Add(true))).ActiveSheet);
+              Excel.Application m_xlApp = new Excel.Application();
+              Excel._Worksheet m_xlSheet = (Excel._Worksheet)m_xlApp.Workbooks.Add(true).ActiveSheet;
 
             
             foreach (System.Data.DataColumn dc in dv.Table.Columns)
             {
                 m_nCol++;
-                ((Excel._Application)m_xlApp).Cells[4, m_nCol] = dc.ColumnName;
-                m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, m_nCol], (Excel.Range)((Excel._Application)m_xlApp).Cells[4, m_nCol]).HorizontalAlignment = Excel.XlVAlign.xlVAlignCenter;
+                m_xlApp.Cells[4, m_nCol] = dc.ColumnName;
+                m_xlSheet.get_Range(m_xlApp.Cells[4, m_nCol], m_xlApp.Cells[4, m_nCol]).HorizontalAlignment = Excel.XlVAlign.xlVAlignCenter;
             }
 
             foreach (System.Data.DataRowView dataRowView in dv)
@@ -50,19 +49,19 @@ namespace WindowsApplication1
                     // dropped.
                     if (dc.DataType == System.Type.GetType("System.DateTime"))
                     {
-                        ((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol] = System.Convert.ToDateTime(dataRowView[dc.ColumnName].ToString()).ToString("yyyy-MM-dd");
+                        m_xlApp.Cells[m_nRow, m_nCol] = System.Convert.ToDateTime(dataRowView[dc.ColumnName].ToString()).ToString("yyyy-MM-dd");
                        
-                        m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol], (Excel.Range)((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol]).HorizontalAlignment = Excel.XlVAlign.xlVAlignCenter;
+                        m_xlSheet.get_Range(m_xlApp.Cells[m_nRow, m_nCol], m_xlApp.Cells[m_nRow, m_nCol]).HorizontalAlignment = Excel.XlVAlign.xlVAlignCenter;
                     }
                     //设置String类型的单元格格式，且使其水平居中
                     else if (dc.DataType == System.Type.GetType("System.String"))
                     {
-                        ((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol] = "'" + dataRowView[dc.ColumnName].ToString();
-                        m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol], (Excel.Range)((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol]).HorizontalAlignment = Excel.XlVAlign.xlVAlignCenter;
+                        m_xlApp.Cells[m_nRow, m_nCol] = "'" + dataRowView[dc.ColumnName].ToString();
+                        m_xlSheet.get_Range(m_xlApp.Cells[m_nRow, m_nCol], m_xlApp.Cells[m_nRow, m_nCol]).HorizontalAlignment = Excel.XlVAlign.xlVAlignCenter;
                     }
                     else
                     {
-                        ((Excel._Application)m_xlApp).Cells[m_nRow, m_nCol] = dataRowView[dc.ColumnName].ToString();
+                        m_xlApp.Cells[m_nRow, m_nCol] = dataRowView[dc.ColumnName].ToString();
                     }
                 }
             }              
@@ -72,31 +71,31 @@ namespace WindowsApplication1
             int totalrow = m_nRow + 1;
             int totalcol = 2;
                  
-            ((Excel._Application)m_xlApp).Cells[totalrow, 2] = "合计";                      
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[totalrow, 2], ((Excel._Application)m_xlApp).Cells[totalrow, 2]).HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[totalrow, totalcol], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Select();
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[totalrow, totalcol], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Interior.ColorIndex = 19;
+            m_xlApp.Cells[totalrow, 2] = "合计";                      
+            m_xlSheet.get_Range(m_xlApp.Cells[totalrow, 2], m_xlApp.Cells[totalrow, 2]).HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            m_xlSheet.get_Range(m_xlApp.Cells[totalrow, totalcol], m_xlApp.Cells[totalrow, m_nCol]).Select();
+            m_xlSheet.get_Range(m_xlApp.Cells[totalrow, totalcol], m_xlApp.Cells[totalrow, m_nCol]).Interior.ColorIndex = 19;
                       
-            ((Excel._Application)m_xlApp).Cells[2, 2] = str;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[2, 2], ((Excel._Application)m_xlApp).Cells[2, 2]).Font.Bold = true;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[2, 2], ((Excel._Application)m_xlApp).Cells[2, 2]).Font.Size = 22;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, 2], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Select();
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, 2], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Columns.AutoFit();
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[2, 2], ((Excel._Application)m_xlApp).Cells[2, m_nCol]).Select();
+            m_xlApp.Cells[2, 2] = str;
+            m_xlSheet.get_Range(m_xlApp.Cells[2, 2], m_xlApp.Cells[2, 2]).Font.Bold = true;
+            m_xlSheet.get_Range(m_xlApp.Cells[2, 2], m_xlApp.Cells[2, 2]).Font.Size = 22;
+            m_xlSheet.get_Range(m_xlApp.Cells[4, 2], m_xlApp.Cells[totalrow, m_nCol]).Select();
+            m_xlSheet.get_Range(m_xlApp.Cells[4, 2], m_xlApp.Cells[totalrow, m_nCol]).Columns.AutoFit();
+            m_xlSheet.get_Range(m_xlApp.Cells[2, 2], m_xlApp.Cells[2, m_nCol]).Select();
             // Alignment 7 is Excel's centre-across-selection, which centres the title over columns
             // 2 to m_nCol without merging the cells.
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[2, 2], ((Excel._Application)m_xlApp).Cells[2, m_nCol]).HorizontalAlignment = 7;    
+            m_xlSheet.get_Range(m_xlApp.Cells[2, 2], m_xlApp.Cells[2, m_nCol]).HorizontalAlignment = 7;    
            
             // Thin borders go on the whole block from row 4 to the total row, and then its outer
             // edges are set to medium weight.
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, 2], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Borders.LineStyle = 1;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, 2], ((Excel._Application)m_xlApp).Cells[totalrow, 2]).Borders[Excel.XlBordersIndex.xlEdgeLeft].Weight
+            m_xlSheet.get_Range(m_xlApp.Cells[4, 2], m_xlApp.Cells[totalrow, m_nCol]).Borders.LineStyle = 1;
+            m_xlSheet.get_Range(m_xlApp.Cells[4, 2], m_xlApp.Cells[totalrow, 2]).Borders[Excel.XlBordersIndex.xlEdgeLeft].Weight
 = Excel.XlBorderWeight.xlMedium;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, 2], ((Excel._Application)m_xlApp).Cells[4, m_nCol]).Borders[Excel.XlBordersIndex.xlEdgeTop].Weight
+            m_xlSheet.get_Range(m_xlApp.Cells[4, 2], m_xlApp.Cells[4, m_nCol]).Borders[Excel.XlBordersIndex.xlEdgeTop].Weight
 = Excel.XlBorderWeight.xlMedium;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[4, m_nCol], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Borders[Excel.XlBordersIndex.xlEdgeRight].Weight
+            m_xlSheet.get_Range(m_xlApp.Cells[4, m_nCol], m_xlApp.Cells[totalrow, m_nCol]).Borders[Excel.XlBordersIndex.xlEdgeRight].Weight
 = Excel.XlBorderWeight.xlMedium;
-            m_xlSheet.get_Range(((Excel._Application)m_xlApp).Cells[totalrow, 2], ((Excel._Application)m_xlApp).Cells[totalrow, m_nCol]).Borders[Excel.XlBordersIndex.xlEdgeBottom].Weight
+            m_xlSheet.get_Range(m_xlApp.Cells[totalrow, 2], m_xlApp.Cells[totalrow, m_nCol]).Borders[Excel.XlBordersIndex.xlEdgeBottom].Weight
 = Excel.XlBorderWeight.xlMedium;
             // Excel is only made visible; the workbook is never saved here.
             m_xlApp.Visible = true;
@@ -438,12 +437,12 @@ namespace WindowsApplication1
 
                     if (matchn.Count != 0)
                     {
-                        cell = matchn[0].Groups[1].Value.ToString();
+                        nametxt = matchn[0].Groups[1].Value.ToString();
                        
                     }
                     else
                     {
-                        cell = "";
+                        nametxt = "";
                     }
                     if (matchdes.Count != 0)
                     {
@@ -466,13 +465,13 @@ namespace WindowsApplication1
                         {
                             // Every value, number included, is sent as a quoted string, and each
                             // part goes through sqltext.
-                            cmd.ExeSQL("insert into 经纬度数据(序号,名称,经度,纬度,高程,描述文本) values('" + number.ToString() + "','" + sqltext(cell) + "','" + sqltext(coordinatearray[0]) + "','" + sqltext(coordinatearray[1]) + "','" + sqltext(coordinatearray[2]) + "','" + sqltext(descriptiontxt) + "')");
+                            cmd.ExeSQL("insert into 经纬度数据(序号,名称,经度,纬度,高程,描述文本) values('" + number.ToString() + "','" + sqltext(nametxt) + "','" + sqltext(coordinatearray[0]) + "','" + sqltext(coordinatearray[1]) + "','" + sqltext(coordinatearray[2]) + "','" + sqltext(descriptiontxt) + "')");
                             m++;
                             number++;
                         }
                         if (coordinatearray.Length == 2)
                         {
-                            cmd.ExeSQL("insert into 经纬度数据(序号,名称,经度,纬度,高程,描述文本) values('" + number.ToString() + "','" + sqltext(cell) + "','" + sqltext(coordinatearray[0]) + "','" + sqltext(coordinatearray[1]) + "','0','" + sqltext(descriptiontxt) + "')");
+                            cmd.ExeSQL("insert into 经纬度数据(序号,名称,经度,纬度,高程,描述文本) values('" + number.ToString() + "','" + sqltext(nametxt) + "','" + sqltext(coordinatearray[0]) + "','" + sqltext(coordinatearray[1]) + "','0','" + sqltext(descriptiontxt) + "')");
                             m++;
                             number++;
                         }
@@ -635,8 +634,7 @@ namespace WindowsApplication1
 
                     foreach (Match reMC in matchc)
                     {
-                         string linestr7 = reMC.Groups[1].Value.ToString();
-                            linearray.Add(linestr7);
+                         linearray.Add(reMC.Groups[1].Value.ToString());
                     }
                 }
             }
@@ -673,8 +671,7 @@ namespace WindowsApplication1
 
                     foreach (Match reMC in matchc)
                     {
-                        string linestr7 = reMC.Groups[1].Value.ToString();
-                        linearray.Add(linestr7);
+                        linearray.Add(reMC.Groups[1].Value.ToString());
                     }
                 }
             }
@@ -701,22 +698,22 @@ namespace WindowsApplication1
         public int numberofpoint(string kmltext)
         {
             // Every Point element in the text is counted, whether or not it sits in a Placemark.
-            Regex rgfolder = new Regex(@"<Point>(.*?)</Point>", RegexOptions.Singleline);
-            return rgfolder.Matches(kmltext).Count;
+            Regex rgPoint = new Regex(@"<Point>(.*?)</Point>", RegexOptions.Singleline);
+            return rgPoint.Matches(kmltext).Count;
          }
 
         public int numberofline(string kmltext)
         {
             // Only bare "<LineString>" tags are counted. A tag with attributes or a namespace
             // prefix is missed.
-            Regex rgfolder = new Regex(@"<LineString>(.*?)</LineString>", RegexOptions.Singleline);
-            return rgfolder.Matches(kmltext).Count;
+            Regex rgLine = new Regex(@"<LineString>(.*?)</LineString>", RegexOptions.Singleline);
+            return rgLine.Matches(kmltext).Count;
         }
 
         public int numberoflinearring(string kmltext)
         {
-            Regex rgfolder = new Regex(@"<LinearRing>(.*?)</LinearRing>", RegexOptions.Singleline);
-            return rgfolder.Matches(kmltext).Count;
+            Regex rgLinearRing = new Regex(@"<LinearRing>(.*?)</LinearRing>", RegexOptions.Singleline);
+            return rgLinearRing.Matches(kmltext).Count;
         }
      
 
@@ -766,12 +763,12 @@ namespace WindowsApplication1
 
                     if (matchn.Count != 0)
                     {
-                        cell = matchn[0].Groups[1].Value.ToString();
+                        nametxt = matchn[0].Groups[1].Value.ToString();
 
                     }
                     else
                     {
-                        cell = "";
+                        nametxt = "";
                     }
                     if (matchdes.Count != 0)
                     {
@@ -791,7 +788,7 @@ namespace WindowsApplication1
                          // Each model is placed at altitude 0, relative to the ground, with no
                          // rotation and unit scale. The texture aliases come from modelinkend1,
                          // not modelinkend. modetxt is a field, cleared at the start of each call.
-                         modetxt = modetxt+Environment.NewLine + modeplacemarkhead + cell.ToString() +modelnameend+ coordinatearray[0].ToString() + modemid + coordinatearray[1].ToString()+  modelinkhead +modlepath+ modelinkend1;
+                         modetxt = modetxt+Environment.NewLine + modeplacemarkhead + nametxt.ToString() +modelnameend+ coordinatearray[0].ToString() + modemid + coordinatearray[1].ToString()+  modelinkhead +modlepath+ modelinkend1;
                         m++;
                         number++;
                     }
