@@ -148,23 +148,23 @@ namespace WindowsFormsApplication1
             if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 XmlExplorer.Controls.TabbedXmlExplorerWindow tr = new XmlExplorer.Controls.TabbedXmlExplorerWindow();
-                ((Form)tr).WindowState = FormWindowState.Minimized;
-                ((Control)tr).Show();
-                string str = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
+                tr.WindowState = FormWindowState.Minimized;
+                tr.Show();
+                string tempkmzpath = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
                 if (openFileDialog1.FileName.ToLower().EndsWith(".kmz"))
                 {
-                    unzip(this.openFileDialog1.FileName, str);
-                    DirectoryInfo dirInfo = new DirectoryInfo(str);
+                    unzip(this.openFileDialog1.FileName, tempkmzpath);
+                    DirectoryInfo dirInfo = new DirectoryInfo(tempkmzpath);
                     FileInfo[] fileinfo = dirInfo.GetFiles();
                     foreach (FileInfo fi in fileinfo)
                     {
                         if (fi.FullName.EndsWith(".kml"))
                         {
-                            str = fi.FullName;
+                            tempkmzpath = fi.FullName;
                         }
 
                     }
-                    ldt = tr.Open(str, true);
+                    ldt = tr.Open(tempkmzpath, true);
 
                 }
                 else if (this.openFileDialog1.FileName.ToLower().EndsWith(".kml"))
@@ -175,7 +175,7 @@ namespace WindowsFormsApplication1
                 pointdatatabletoaccess(ldt[0]);
                 this.dataGridView2.DataSource = ldt[1];
                 this.dataGridView3.DataSource = ldt[2];
-                ((Control)tr).Visible = false;
+                tr.Visible = false;
                 System.Windows.Forms.MessageBox.Show("完成");
 
             }
@@ -455,13 +455,13 @@ namespace WindowsFormsApplication1
                 if (!File.Exists(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb"))
                 {
                     XmlExplorer.Controls.TabbedXmlExplorerWindow tr = new XmlExplorer.Controls.TabbedXmlExplorerWindow();
-                    ((Form)tr).WindowState = FormWindowState.Minimized;
-                    ((Control)tr).Show();
-                    string str = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
+                    tr.WindowState = FormWindowState.Minimized;
+                    tr.Show();
+                    string tempkmzpath = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
                     if (openFileDialog1.FileName.ToLower().EndsWith(".kmz"))
                     {
-                        unzip(this.openFileDialog1.FileName, str);
-                        DirectoryInfo dirInfo = new DirectoryInfo(str);
+                        unzip(this.openFileDialog1.FileName, tempkmzpath);
+                        DirectoryInfo dirInfo = new DirectoryInfo(tempkmzpath);
                         FileInfo[] fileinfo = dirInfo.GetFiles();
                         foreach (FileInfo fi in fileinfo)
                         {
@@ -470,11 +470,11 @@ namespace WindowsFormsApplication1
                             // GetFiles returns is used.
                             if (fi.FullName.EndsWith(".kml"))
                             {
-                                str = fi.FullName;
+                                tempkmzpath = fi.FullName;
                             }
 
                         }
-                        ldt =tr.Open(str, true);
+                        ldt =tr.Open(tempkmzpath, true);
 
                     }
                     else if (this.openFileDialog1.FileName.ToLower().EndsWith(".kml"))
@@ -486,7 +486,7 @@ namespace WindowsFormsApplication1
                     this.dataGridView1.DataSource = ldt[0];
                     this.dataGridView2.DataSource = ldt[1];
                     this.dataGridView3.DataSource = ldt[2];
-                    ((Control)tr).Visible = false;
+                    tr.Visible = false;
                     // The database is named after the whole source file name, so a.kmz becomes
                     // a.kmz.mdb, which is the same name the existence check above looks for.
                     currentdatabase = Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb";
@@ -550,23 +550,23 @@ namespace WindowsFormsApplication1
                 if (!File.Exists(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb"))
                 {
                     XmlExplorer.Controls.TabbedXmlExplorerWindow tr = new XmlExplorer.Controls.TabbedXmlExplorerWindow();
-                    ((Form)tr).WindowState = FormWindowState.Minimized;
-                    ((Control)tr).Show();
-                    string str = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
+                    tr.WindowState = FormWindowState.Minimized;
+                    tr.Show();
+                    string tempkmzpath = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
                     if (openFileDialog1.FileName.ToLower().EndsWith(".kmz"))
                     {
-                        unzip(this.openFileDialog1.FileName, str);
-                        DirectoryInfo dirInfo = new DirectoryInfo(str);
+                        unzip(this.openFileDialog1.FileName, tempkmzpath);
+                        DirectoryInfo dirInfo = new DirectoryInfo(tempkmzpath);
                         FileInfo[] fileinfo = dirInfo.GetFiles();
                         foreach (FileInfo fi in fileinfo)
                         {
                             if (fi.FullName.EndsWith(".kml"))
                             {
-                                str = fi.FullName;
+                                tempkmzpath = fi.FullName;
                             }
 
                         }
-                        ldt = tr.Open(str, true);
+                        ldt = tr.Open(tempkmzpath, true);
 
                     }
                     else if (this.openFileDialog1.FileName.ToLower().EndsWith(".kml"))
@@ -576,7 +576,7 @@ namespace WindowsFormsApplication1
                     this.dataGridView1.DataSource = ldt[0];
                     this.dataGridView2.DataSource = ldt[1];
                     this.dataGridView3.DataSource = ldt[2];
-                    ((Control)tr).Visible = false;
+                    tr.Visible = false;
                     currentdatabase = Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb";
 
                     datatabletoaccess(ldt[2], currentdatabase, "多边形数据");
@@ -629,24 +629,24 @@ namespace WindowsFormsApplication1
                 {
                   
                     XmlExplorer.Controls.TabbedXmlExplorerWindow tr = new XmlExplorer.Controls.TabbedXmlExplorerWindow();
-                    ((Form)tr).WindowState = FormWindowState.Minimized;
-                    ((Control)tr).Show();
+                    tr.WindowState = FormWindowState.Minimized;
+                    tr.Show();
 
-                    string str = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
+                    string tempkmzpath = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "tempkmz";
                     if (openFileDialog1.FileName.ToLower().EndsWith(".kmz"))
                     {
-                        unzip(this.openFileDialog1.FileName, str);
-                        DirectoryInfo dirInfo = new DirectoryInfo(str);
+                        unzip(this.openFileDialog1.FileName, tempkmzpath);
+                        DirectoryInfo dirInfo = new DirectoryInfo(tempkmzpath);
                         FileInfo[] fileinfo = dirInfo.GetFiles();
                         foreach (FileInfo fi in fileinfo)
                         {
                             if (fi.FullName.EndsWith(".kml"))
                             {
-                                str = fi.FullName;
+                                tempkmzpath = fi.FullName;
                             }
 
                         }
-                        ldt = tr.Open(str, true);
+                        ldt = tr.Open(tempkmzpath, true);
 
                     }
                     else if (this.openFileDialog1.FileName.ToLower().EndsWith(".kml"))
@@ -656,7 +656,7 @@ namespace WindowsFormsApplication1
                     this.dataGridView1.DataSource = ldt[0];
                     this.dataGridView2.DataSource = ldt[1];
                     this.dataGridView3.DataSource = ldt[2];
-                    ((Control)tr).Visible = false;
+                    tr.Visible = false;
                     currentdatabase = Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb";
 
                     datatabletoaccess(ldt[2], currentdatabase, "多边形数据");
@@ -1126,7 +1126,7 @@ namespace WindowsFormsApplication1
                 }
                 else
                 {
-                    Worksheet worksheet = (Worksheet)((Workbook)(excel.Workbooks.Add(XlWBATemplate.xlWBATWorksheet))).Worksheets[1];// 指定要操作的Sheet，一般情况下，只有个Sheet的
+                    Worksheet worksheet = (Worksheet)excel.Workbooks.Add(XlWBATemplate.xlWBATWorksheet).Worksheets[1];// 指定要操作的Sheet，一般情况下，只有个Sheet的
                     excel.Visible = false;//禁止显示Excel
                     // Row 0 of the array holds the column names and rows 1..n hold the data, so
                     // the array is one row taller than the table. The whole block is written in a
@@ -1186,7 +1186,7 @@ namespace WindowsFormsApplication1
 
             Microsoft.Office.Interop.Excel.Application Excel = new ApplicationClass();
 
-            Microsoft.Office.Interop.Excel.Workbook book = (Microsoft.Office.Interop.Excel.Workbook)(Excel.Workbooks.Add(XlWBATemplate.xlWBATWorksheet));
+            Microsoft.Office.Interop.Excel.Workbook book = Excel.Workbooks.Add(XlWBATemplate.xlWBATWorksheet);
             Microsoft.Office.Interop.Excel.Worksheet sheet = (Microsoft.Office.Interop.Excel.Worksheet)(book.Worksheets[1]);
 
             int rowCount = dt.Rows.Count;
@@ -1587,10 +1587,9 @@ namespace WindowsFormsApplication1
 
         private void button3_Click_1(object sender, EventArgs e)
         {
-            GoogleEarthApp.FullSearchResult fsr;
             if (dataGridView1.Rows.Count != 0)
             {
-                fsr = new GoogleEarthApp.FullSearchResult();
+                GoogleEarthApp.FullSearchResult fsr = new GoogleEarthApp.FullSearchResult();
                 // radioButton2 selects the all-cells search; radioButton1, which is checked by
                 // default, limits the search to the first column.
                 if (radioButton2.Checked)
@@ -1617,7 +1616,7 @@ namespace WindowsFormsApplication1
                     DataTable newDt = oldTable.Clone();
                     for (int i = 0; i < dataRows.Length; i++)
                     {
-                        newDt.ImportRow((DataRow)dataRows[i]);
+                        newDt.ImportRow(dataRows[i]);
                     }
                     if (dataRows.Length != 0)
                     {
@@ -1652,10 +1651,9 @@ namespace WindowsFormsApplication1
 
         private void BtnLineFullSearch_Click(object sender, EventArgs e)
         {
-            GoogleEarthApp.FullSearchResult fsr;
             if (dataGridView2.Rows.Count != 0)
             {
-                fsr = new GoogleEarthApp.FullSearchResult();
+                GoogleEarthApp.FullSearchResult fsr = new GoogleEarthApp.FullSearchResult();
                 if (radioButton2.Checked)
                 {
                     List<DataRow> rows = FullTextSearch(GetDgvToTable(dataGridView2), tBoxLineFullSearch.Text.Split(','));
@@ -1669,7 +1667,7 @@ namespace WindowsFormsApplication1
                     DataTable newDt = oldTable.Clone();
                     for (int i = 0; i < dataRows.Length; i++)
                     {
-                        newDt.ImportRow((DataRow)dataRows[i]);
+                        newDt.ImportRow(dataRows[i]);
                     }
 
                     fsr.dataGridView2.DataSource = newDt;
@@ -1696,10 +1694,9 @@ namespace WindowsFormsApplication1
 
         private void BtnPolygonFullSearch_Click(object sender, EventArgs e)
         {
-            GoogleEarthApp.FullSearchResult fsr;
             if (dataGridView3.Rows.Count != 0)
             {
-                fsr = new GoogleEarthApp.FullSearchResult();
+                GoogleEarthApp.FullSearchResult fsr = new GoogleEarthApp.FullSearchResult();
                 if (radioButton2.Checked)
                 {
                     List<DataRow> rows = FullTextSearch(GetDgvToTable(dataGridView3), tBoxPolygonFullSearch.Text.Split(','));
@@ -1713,7 +1710,7 @@ namespace WindowsFormsApplication1
                     DataTable newDt = oldTable.Clone();
                     for (int i = 0; i < dataRows.Length; i++)
                     {
-                        newDt.ImportRow((DataRow)dataRows[i]);
+                        newDt.ImportRow(dataRows[i]);
                     }
 
                     fsr.dataGridView2.DataSource = newDt;
