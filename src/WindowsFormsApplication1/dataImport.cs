@@ -221,7 +221,7 @@ namespace WindowsFormsApplication1
            
             WebRequestTest.Common.AccessDbHelper.CreateAccessDb(accessname);
             System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + accessname);
-            Table cat = new TableClass();
+            Table table = new TableClass();
             List<string> Colums = new List<string>();
             //添加表结构
                 for (int i = 0; i < dt.Columns.Count; i++)
@@ -229,7 +229,7 @@ namespace WindowsFormsApplication1
                 Column col = new ColumnClass();
                  col.Type = ADOX.DataTypeEnum.adLongVarWChar;
                  col.Name =dt.Columns[i].ColumnName;
-                 cat.Columns.Append(col, ADOX.DataTypeEnum.adLongVarWChar, 203);
+                 table.Columns.Append(col, ADOX.DataTypeEnum.adLongVarWChar, 203);
                  Colums.Add(dt.Columns[i].ColumnName);
                 
                 }
@@ -339,9 +339,8 @@ namespace WindowsFormsApplication1
             if (rows == null || rows.Count == 0) return null;
             // use a clone to keep the original as it is.
             DataTable tmp = rows[0].Table.Clone();
-            foreach (DataRow r_loopVariable in rows)
+            foreach (DataRow r in rows)
             {
-                var r = r_loopVariable;
                 tmp.Rows.Add(r.ItemArray);
             }
             return tmp;
@@ -1203,10 +1202,10 @@ namespace WindowsFormsApplication1
             {
                 objExcel.Workbooks.Close();
                 objExcel.Quit();
-               int pid= GC.GetGeneration(objExcel);
+               int generation= GC.GetGeneration(objExcel);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(objExcel);
                 objExcel = null;
-                GC.Collect(pid);
+                GC.Collect(generation);
             }
             GC.Collect();
             // The EXCEL process with the latest start time is taken to be the one this method
