@@ -120,9 +120,8 @@ namespace WindowsFormsApplication1
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            List<DataTable> tables;
             new ConnDbForAcccess(Application.StartupPath + Path.DirectorySeparatorChar + "经纬度数据库.mdb");
-            tables = null;
+            List<DataTable> tables = null;
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 TabbedXmlExplorerWindow window = new TabbedXmlExplorerWindow();
@@ -221,7 +220,6 @@ namespace WindowsFormsApplication1
             ADOX.Table table = new ADOX.Table();
             List<string> columns = new List<string>();
             AccessDbHelper.CreateAccessDb(accessname);
-            OleDbCommand cmd;
             for (int i = 0; i < dt.Columns.Count; i++)
             {
                 ADOX.Column column = new ADOX.Column();
@@ -233,7 +231,7 @@ namespace WindowsFormsApplication1
             AccessDbHelper.CreateAccessTable(accessname, tablenme, columns);
             OleDbConnection connection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + accessname);
             connection.Open();
-            cmd = connection.CreateCommand();
+            OleDbCommand cmd = connection.CreateCommand();
             foreach (DataRow row in dt.Rows)
             {
                 // One INSERT per row on the same open connection.
@@ -282,7 +280,6 @@ namespace WindowsFormsApplication1
         {
             OleDbConnection connection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + accessdbpath);
             connection.Open();
-            byte[] desTextByte;
             OleDbCommand cmd = connection.CreateCommand();
             foreach (DataRow row in dt.Rows)
             {
@@ -299,7 +296,7 @@ namespace WindowsFormsApplication1
                     }
                     cmd.CommandText = "insert into 点数据(名称,经度,纬度,描述文本,StyleMapId,StyleMapIdText,NStyleId,HStyleId,正常标签颜色,正常标签大小,正常图标颜色,正常图标大小,正常图标链接,高亮标签颜色,高亮标签大小,高亮图标颜色,高亮图标大小,高亮图标链接) values(" + values + ")";
                     // Jet stores text as UTF-16, so the bytes are UTF-16 too.
-                    desTextByte = Encoding.Unicode.GetBytes(row[3].ToString());
+                    byte[] desTextByte = Encoding.Unicode.GetBytes(row[3].ToString());
                     cmd.Parameters.Clear();
                     cmd.Parameters.AddWithValue("desTextByte", desTextByte);
                     // A failing row shows its error and ends the import, so "ok" is not shown.
@@ -641,10 +638,10 @@ namespace WindowsFormsApplication1
         {
             if (dataGridView1.Rows.Count != 0)
             {
-                string[] dt = GetTableColumn(currentdatabase, "点数据", string.Empty);
+                string[] columns = GetTableColumn(currentdatabase, "点数据", string.Empty);
                 // innertextstartnumber is 18 for points and 10 for lines and polygons throughout
                 // this form. The same value is passed to the KML writers on double-click.
-                GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL() { testColumn = dt, GeApp = GeApp, datapath = currentdatabase, tablename = "点数据", innertextstartnumber = 18, inifile = Application.StartupPath + @"\转点设置.ini" };
+                GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL() { testColumn = columns, GeApp = GeApp, datapath = currentdatabase, tablename = "点数据", innertextstartnumber = 18, inifile = Application.StartupPath + @"\转点设置.ini" };
                 fsobj.Show();
             }
             else
@@ -733,10 +730,10 @@ namespace WindowsFormsApplication1
         {
             if (dataGridView3.Rows.Count != 0)
             {
-                string[] dt = GetTableColumn(currentdatabase, "多边形数据", string.Empty);
+                string[] columns = GetTableColumn(currentdatabase, "多边形数据", string.Empty);
                 GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                 {
-                    testColumn = dt,
+                    testColumn = columns,
                     GeApp = GeApp,
                     datapath = currentdatabase,
                     tablename = "多边形数据",
@@ -1512,10 +1509,10 @@ namespace WindowsFormsApplication1
         {
             if (dataGridView2.Rows.Count != 0)
             {
-                string[] dt = GetTableColumn(currentdatabase, "线数据", string.Empty);
+                string[] columns = GetTableColumn(currentdatabase, "线数据", string.Empty);
                 GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                 {
-                    testColumn = dt,
+                    testColumn = columns,
                     GeApp = GeApp,
                     datapath = currentdatabase,
                     tablename = "线数据",
@@ -1538,10 +1535,10 @@ namespace WindowsFormsApplication1
         private void 查询点ToolStripMenuItem_Click(object sender, EventArgs e)
         {//转点设置部分
             if (currentdatabase == null) { MessageBox.Show("还没有导入要查询的点数据"); return; }
-            string[] dt = GetTableColumn(currentdatabase, "点数据", string.Empty);
+            string[] columns = GetTableColumn(currentdatabase, "点数据", string.Empty);
            GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                     {
-                        testColumn = dt,
+                        testColumn = columns,
                         GeApp = GeApp,
                         datapath = currentdatabase,
                         tablename = "点数据",
@@ -1557,10 +1554,10 @@ namespace WindowsFormsApplication1
         private void 查询线ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (currentdatabase == null) { MessageBox.Show("还没有导入要查询的线数据"); return; }
-            string[] dt = GetTableColumn(currentdatabase, "线数据", string.Empty);
+            string[] columns = GetTableColumn(currentdatabase, "线数据", string.Empty);
             GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                     {
-                        testColumn = dt,
+                        testColumn = columns,
                         GeApp = GeApp,
                         datapath = currentdatabase,
                         tablename = "线数据",
@@ -1575,10 +1572,10 @@ namespace WindowsFormsApplication1
         private void 查询多边形ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (currentdatabase == null) { MessageBox.Show("还没有导入要查询的面数据"); return; }
-            string[] dt = GetTableColumn(currentdatabase, "多边形数据", string.Empty);
+            string[] columns = GetTableColumn(currentdatabase, "多边形数据", string.Empty);
             GoogleEarthApp.CreateSQL fsobj = new GoogleEarthApp.CreateSQL()
                       {
-                          testColumn = dt,
+                          testColumn = columns,
                           GeApp = GeApp,
                           datapath = currentdatabase,
                           tablename = "多边形数据",
