@@ -20,9 +20,9 @@ namespace KML处理专家
         /// Fills node with the directory's files first, then one child per subdirectory. Tag always
         /// holds the full path.
         /// </summary>
-        public void directorytotree(string filename, TreeNode node)
+        public void directorytotree(string path, TreeNode node)
         {
-            DirectoryInfo lDir = new DirectoryInfo(filename);
+            DirectoryInfo lDir = new DirectoryInfo(path);
             node.Text = lDir.Name;
             node.Tag = lDir.FullName;
             FileInfo[] lfile = lDir.GetFiles("*.*");

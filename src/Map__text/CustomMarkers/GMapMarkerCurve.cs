@@ -36,7 +36,7 @@ namespace Map__text.CustomMarkers
         public override void OnRender(Graphics g)
         {
             Pen p = new Pen(Color.Blue, 2);
-            g.DrawLine(p, (float)LocalPosition.X, this.LocalPosition.Y, (float)point2.X, (float)point2.Y);
+            g.DrawLine(p, LocalPosition.X, this.LocalPosition.Y, (float)point2.X, (float)point2.Y);
             p.Dispose();
         }
         /// <summary>
