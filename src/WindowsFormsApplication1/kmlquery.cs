@@ -451,7 +451,6 @@ namespace WindowsFormsApplication1
             openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
             if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
                 if (!File.Exists(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb"))
                 {
                     XmlExplorer.Controls.TabbedXmlExplorerWindow tr = new XmlExplorer.Controls.TabbedXmlExplorerWindow();
@@ -545,7 +544,6 @@ namespace WindowsFormsApplication1
             openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
             if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
 
                 if (!File.Exists(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + System.IO.Path.GetFileName(this.openFileDialog1.FileName) + ".mdb"))
                 {

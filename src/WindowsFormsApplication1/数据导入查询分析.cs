@@ -470,7 +470,6 @@ namespace WindowsFormsApplication1
             openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                openFileDialog1.Filter = "kml&kmz文件|*.kml;*.kmz";
                 if (!File.Exists(Application.StartupPath + Path.DirectorySeparatorChar + "已经导入的数据库" + Path.DirectorySeparatorChar + Path.GetFileName(openFileDialog1.FileName) + ".mdb"))
                 {
                     TabbedXmlExplorerWindow window = new TabbedXmlExplorerWindow();
